@@ -91,6 +91,11 @@ public class Constants
 
     public class PlayerPrefKeys
     {
+        public static string Music = "Music";
+
+        public static string Effects = "Effects";
+
+        public static string InvertYAxis = "InvertYAxis";
     }
 
     public static int LayerToMask(int layer)

@@ -85,6 +85,6 @@ public class PlayerPlaneColliderLogic : PlaneColliderLogic
     public override void hitEffect(ExplosionHit hit)
     {
         cameraScript.GetComponent<CameraShake>().Shake(hit.force > 2 ? 0.3f : 0.1f);
-		GearConnector.Instance.sendToGear(hit.force > 2 ? "vibrate-hit" : "vibrate-hithard");
+		GearConnector.Instance.sendToGear(hit.force > 2 ? "vibrate-hithard" : "vibrate-hit");
     }
 }

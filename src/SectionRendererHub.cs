@@ -9,7 +9,8 @@ public class SectionRendererHub {
 		UI,
 		SHELL_TRAIL,
 		SOLDIER,
-		LINE
+		LINE,
+		MISC
 	};
 	
 	private static SectionRendererHub instance;
