@@ -146,6 +146,19 @@ public static class Levels
 		gun.ammoCount = gun.ammoCapacity;
 		PlaneWeapons weapons = player.AddComponent<PlaneWeapons>();
 		weapons.primary = gun;
+		// The second weapon: bombs, one at a time.
+		GameObject bomb = Go("Bomb");
+		bomb.AddComponent<Rigidbody>();
+		bomb.AddComponent<BombPhysics>();
+		bomb.AddComponent<Missile>();
+		GameObject bay = Go("Bomb Bay", player);
+		weapons.secondary = bay.AddComponent<Weapon>();
+		weapons.secondary.weapon = Host.Prefab(bomb);
+		weapons.secondary.weaponRacks = new[] { bay.transform };
+		weapons.secondary.fireSpeed = 0f;
+		weapons.secondary.oneShootWeapon = true;
+		weapons.secondary.ammoCount = 1;
+		weapons.secondary.ammoCapacity = 1;
 		wheel = Go("Wheel", player);
 		wheel.AddComponent<Wheel>().plane = plane;
 		GameObject ammo = Go("Ammo");
@@ -191,12 +204,12 @@ public static class Levels
 		touchChoice = Button<ChangeControls>("Touch", controls, b => { b.type = ControlManager.ControlType.TOUCH; b.coactivate = controlButton.GetComponent<ControlButton>(); });
 		Button<ReadyButton>("Ready", getReady, b => { b.diceControl = dice; b.gearControl = gear; });
 
-		// The keyboard (debug keys, pause), shown by the question scene with the chosen control's
-		// elements.
+		// The keyboard (debug keys, pause), shown with the touch control's elements by the question
+		// scene.
 		keys = Go("Keys");
 		keys.AddComponent<KeysControl>().scene = pause.transform;
 		EnableElements elements = ask.AddComponent<EnableElements>();
-		elements.touchElements = elements.diceElements = elements.gearElements = elements.touchAccelerometer = new[] { keys };
+		elements.touchElements = new[] { keys };
 		noTutorial = Button<ReplaceTutorialScene>("No", ask);
 		back = Button<BackButton>("Back", pause);
 	}

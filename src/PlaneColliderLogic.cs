@@ -157,9 +157,9 @@ public class PlaneColliderLogic : ExplosionTriggeredMonoBehaviour {
         if (!wheelsContactOnly) {
             crash(false);
         }
-        applyDrag();
         // Counts open non-projectile collisions. Ground drag holds until every one has exited.
         ++terrainContact;
+        applyDrag();
     }
     
     /// <summary>

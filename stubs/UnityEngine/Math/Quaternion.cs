@@ -21,11 +21,12 @@ namespace UnityEngine
                 a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
         }
 
-        // q v q*: rotates v by a unit quaternion; the all-zero quaternion gives zero.
+        // Rotates v by a unit quaternion; as in Unity, the all-zero quaternion leaves v as it is.
         public static Vector3 operator *(Quaternion q, Vector3 v)
         {
             Vector3 u = new Vector3(q.x, q.y, q.z);
-            return v * (q.w * q.w - Vector3.Dot(u, u)) + u * (2f * Vector3.Dot(u, v)) + Vector3.Cross(u, v) * (2f * q.w);
+            Vector3 t = Vector3.Cross(u, v) * 2f;
+            return v + t * q.w + Vector3.Cross(u, t);
         }
 
         public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 0.999999f; }

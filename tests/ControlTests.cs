@@ -1,0 +1,325 @@
+using System.Collections.Generic;
+using UnityEngine;
+using TouchScript;
+using TouchScript.Gestures;
+using Xunit;
+
+// Jobs 9 (tilt), 10 (touch), 11 (die), 12 (watch).
+public class ControlTests : GameTest
+{
+	static T Find<T>() where T : Object { return (T)Object.FindObjectOfType(typeof(T)); }
+
+	// A button as the levels make them, on a scene root (inside Build).
+	static T Button<T>(GameObject scene) where T : TouchButton
+	{
+		GameObject go = Levels.Go(typeof(T).Name, scene);
+		go.AddComponent<TapGesture>();
+		return go.AddComponent<T>();
+	}
+
+	// In the game level (ToGame done): the control chosen on the controls scene, as the touch one is.
+	static void Choose(ControlManager.ControlType type)
+	{
+		ChangeControls choice = null;
+		Build(() =>
+		{
+			choice = Button<ChangeControls>(Levels.controls);
+			choice.type = type;
+			choice.coactivate = Levels.touchChoice.GetComponent<ChangeControls>().coactivate;
+		});
+		Program.Tap(choice.gameObject);
+	}
+
+	// The question closed and the game in flight; the keyboard, which sets the steering every
+	// frame, put away.
+	static void Fly()
+	{
+		Program.Tap(Levels.noTutorial);
+		Levels.keys.SetActive(false);
+		MainLogic.Instance.setState(MainLogic.State.FLIGHT);
+	}
+
+	// A secondary weapon for the player.
+	static Weapon Secondary()
+	{
+		Weapon w = null;
+		Build(() =>
+		{
+			w = Levels.player.AddComponent<Weapon>();
+			w.weapon = Levels.bullet;
+			w.weaponRacks = Levels.gun.weaponRacks;
+			w.flashes = new Transform[0];
+		});
+		Levels.player.GetComponent<PlaneWeapons>().secondary = w;
+		return w;
+	}
+
+	[Fact]
+	public void TiltSteersFromTheCalibratedPositionClampedAndOnlyInGame()
+	{
+		Program.ToGame();
+		CalibrateAccelerometer calibrate = null;
+		Build(() =>
+		{
+			ControlButton control = (ControlButton)Levels.touchChoice.GetComponent<ChangeControls>().coactivate;
+			calibrate = Button<CalibrateAccelerometer>(control.accScene.gameObject);
+			calibrate.control = Levels.Go("Tilt").AddComponent<AccControl>();
+		});
+		Choose(ControlManager.ControlType.ACCELEROMETER);
+		Assert.Equal("Calibrate", Program.Top());
+		Host.acceleration = new Vector3(0f, 0f, -1f);
+		Program.Tap(calibrate.gameObject);
+		Assert.Equal("Ask", Program.Top());
+		Host.acceleration = new Vector3(0.2f, 0f, -0.98f);
+		Host.Step();
+		Assert.Equal(Vector3.zero, Levels.plane.nacc);
+
+		Fly();
+		Host.acceleration = new Vector3(0f, 0f, -1f);
+		Host.Step();
+		Assert.Equal(0f, Levels.plane.nacc.magnitude, 4);
+		Host.acceleration = new Vector3(0.2f, 0f, -0.98f);
+		Host.Step();
+		Assert.Equal(0.4f, Levels.plane.nacc.x, 3);
+		Assert.Equal(0f, Levels.plane.nacc.y, 3);
+		Host.acceleration = new Vector3(0.8f, -0.4f, -0.45f);
+		Host.Step();
+		Assert.Equal(1f, Levels.plane.nacc.x, 3);
+		Assert.Equal(-0.8f, Levels.plane.nacc.y, 3);
+	}
+
+	[Fact]
+	public void TouchPadSteersByTheOffsetOverRangeWithPowAndLiftingRecentres()
+	{
+		Program.ToGame();
+		TouchPadControl pad = null;
+		Build(() =>
+		{
+			GameObject go = Levels.Go("Pad");
+			go.AddComponent<PanGesture>();
+			pad = go.AddComponent<TouchPadControl>();
+			pad.bigCircle = Levels.Go("Big", go).AddComponent<SpriteSection>();
+			pad.smallCircle = Levels.Go("Small", go).AddComponent<SpriteSection>();
+			pad.bigCircle.enabled = pad.smallCircle.enabled = false;
+			pad.range = 100f;
+			pad.pow = 2f;
+		});
+		Program.ChooseTouch();
+		Fly();
+		TouchManager touch = TouchManager.Instance;
+		PlanePhysics plane = Levels.plane;
+		int id = touch.BeginTouch(pad.gameObject, Vector3.zero);
+		touch.MoveTouch(id, new Vector3(4f, 0f, 0f));
+		Assert.False(pad.bigCircle.enabled);
+		touch.MoveTouch(id, new Vector3(10f, 0f, 0f));
+		Assert.True(pad.bigCircle.enabled && pad.smallCircle.enabled);
+		Assert.Equal(new Vector3(10f, 0f, 0f), pad.bigCircle.trans.position);
+		touch.MoveTouch(id, new Vector3(60f, 0f, 0f));
+		Assert.Equal(0.25f, plane.nacc.x, 4);
+		Assert.Equal(35f, pad.smallCircle.trans.position.x, 3);
+		touch.MoveTouch(id, new Vector3(10f, -300f, 0f));
+		Assert.Equal(new Vector3(0f, -1f, 0f), plane.nacc);
+		Program.Run(1f);
+		Assert.Equal(285f, Levels.player.transform.eulerAngles.x, 1f);
+		touch.EndTouch(id);
+		Assert.Equal(Vector3.zero, plane.nacc);
+		Assert.False(pad.bigCircle.enabled || pad.smallCircle.enabled);
+
+		SceneManager.Instance.pushScene(Levels.pause.transform);
+		id = touch.BeginTouch(pad.gameObject, Vector3.zero);
+		touch.MoveTouch(id, new Vector3(60f, 0f, 0f));
+		touch.MoveTouch(id, new Vector3(100f, 0f, 0f));
+		Assert.Equal(Vector3.zero, plane.nacc);
+	}
+
+	[Fact]
+	public void TouchFiresPrimaryWhileHeldAndSecondaryOnTapInFlightOnlyAndButtonTogglesBulletTime()
+	{
+		Play();
+		Weapon gun = Levels.gun, bombs = Secondary();
+		GameObject fire = null, slow = null;
+		Build(() =>
+		{
+			fire = Levels.Go("Fire");
+			fire.AddComponent<PressGesture>();
+			fire.AddComponent<ReleaseGesture>();
+			fire.AddComponent<TapGesture>();
+			fire.AddComponent<TouchControl>();
+			slow = Levels.Go("Slow");
+			slow.AddComponent<TapGesture>();
+			slow.AddComponent<RunBulletTimeButton>();
+		});
+		int id = TouchManager.Instance.BeginTouch(fire, Vector3.zero);
+		Assert.False(gun.triggered);
+		TouchManager.Instance.EndTouch(id);
+		Assert.False(bombs.triggered);
+
+		MainLogic.Instance.setState(MainLogic.State.FLIGHT);
+		id = TouchManager.Instance.BeginTouch(fire, Vector3.zero);
+		Assert.True(gun.triggered);
+		Program.Run(1f);
+		TouchManager.Instance.EndTouch(id);
+		Assert.False(gun.triggered || bombs.triggered);
+		Program.Tap(fire);
+		Assert.True(bombs.triggered);
+
+		Program.Tap(slow);
+		Program.Run(1.5f);
+		Assert.Equal(0.5f, Time.timeScale);
+	}
+
+	[Fact]
+	public void DieConnectsGetsReadyFaceUpAndSteersFiresAndIsLostInGame()
+	{
+		Program.ToGame();
+		DiceControl dice = Find<DiceControl>();
+		Build(() =>
+		{
+			dice.gameObject.AddComponent<DiceLongPressGesture>();
+			dice.gameObject.AddComponent<DiceTapGesture>();
+		});
+		Choose(ControlManager.ControlType.DICE);
+		Assert.Equal("Connecting", Program.Top());
+		DicePlus die = DicePlusConnector.Instance.Connect();
+		Assert.Equal("Get Ready", Program.Top());
+		Host.Step();
+		Assert.StartsWith("fade SIDE_4", die.animations[die.animations.Count - 1]);
+		die.SendAccelerometer(1, new Vector3(0f, 0f, -1000f));
+		Host.Run(0.6f);
+		Assert.StartsWith("blink SIDE_3", die.animations[die.animations.Count - 1]);
+		Assert.True(dice.pressReady.activeSelf && !dice.getReady.activeSelf);
+		Program.Tap(Find<ReadyButton>().gameObject);
+		Assert.Equal("Ask", Program.Top());
+		Assert.Equal("standard SIDE_ALL 10 PLAIN", die.animations[die.animations.Count - 1]);
+		die.SendAccelerometer(2, new Vector3(300f, -200f, -900f));
+		Assert.Equal(Vector3.zero, Levels.plane.nacc);
+
+		Fly();
+		die.SendAccelerometer(2, new Vector3(300f, -200f, -900f));
+		Assert.Equal(0.332f, Levels.plane.nacc.x, 4);
+		Assert.Equal(-0.498f, Levels.plane.nacc.y, 4);
+		die.SendAccelerometer(3, new Vector3(-700f, 0f, -900f));
+		Assert.Equal(1f, Levels.plane.nacc.y);
+		die.SendTouch(4, 1, 1);
+		Program.Run(0.7f);
+		Assert.True(Levels.gun.triggered);
+		die.SendTouch(5, 0, 1);
+		Assert.False(Levels.gun.triggered);
+		Weapon bombs = Secondary();
+		die.SendTouch(6, 4, 4);
+		Host.Step();
+		die.SendTouch(7, 0, 4);
+		Assert.True(bombs.triggered);
+
+		DicePlusConnector.Instance.Disconnect(die);
+		Assert.Equal("Disconnected", Program.Top());
+		Assert.Single(SceneManager.Instance.scenes);
+		Assert.Equal(0f, Time.timeScale);
+	}
+
+	[Fact]
+	public void DieConnectedBeforeChoosingWaitsFaceUpForReadyAndShakeReloadsTheLevel()
+	{
+		Program.ToGame();
+		DiceControl dice = Find<DiceControl>();
+		Build(() => dice.gameObject.AddComponent<DiceShakeGesture>());
+		DicePlus die = DicePlusConnector.Instance.Connect();
+		die.SendAccelerometer(1, new Vector3(0f, 0f, -1000f));
+		Assert.Equal("Controls", Program.Top());
+		Choose(ControlManager.ControlType.DICE);
+		Assert.Equal("Get Ready", Program.Top());
+		GameObject ready = Find<ReadyButton>().gameObject;
+		Program.Tap(ready);
+		Assert.Equal("Get Ready", Program.Top());
+		die.SendAccelerometer(2, new Vector3(0f, 0f, -1000f));
+		die.SendAccelerometer(3, new Vector3(0f, 700f, -700f));
+		Program.Tap(ready);
+		Assert.Equal("Get Ready", Program.Top());
+		die.SendAccelerometer(4, new Vector3(0f, 400f, -900f));
+		Program.Tap(ready);
+		Assert.Equal("Ask", Program.Top());
+
+		Fly();
+		GameObject player = Levels.player;
+		die.SendAccelerometer(5, new Vector3(3000f, 0f, 0f));
+		Host.Step();
+		Host.Step();
+		Assert.True(player == null && Levels.player != null);
+		Assert.Equal("Controls", Program.Top());
+	}
+
+	class TurnLog : MonoBehaviour
+	{
+		public List<DiceTurnGesture.TurnDirection> turns = new List<DiceTurnGesture.TurnDirection>();
+		void OnDiceTurn(DiceTurnGestureEventArgs e) { turns.Add(e.TurnDirection); }
+	}
+
+	[Fact]
+	public void TurnsOfTheTopFaceAreRecognisedAndStaleReadoutsIgnored()
+	{
+		DicePlusConnector.Create();
+		TurnLog log = null;
+		Build(() =>
+		{
+			GameObject go = Levels.Go("Die");
+			go.AddComponent<DiceTurnGesture>();
+			log = go.AddComponent<TurnLog>();
+		});
+		DicePlus die = DicePlusConnector.Instance.Connect();
+		die.SendFace(100, 2);
+		die.SendFace(200, 2);
+		die.SendFace(50, 6);
+		die.SendFace(300, 0);
+		die.SendFace(400, 4);
+		die.SendFace(500, 1);
+		die.SendFace(600, 6);
+		die.SendFace(700, 3);
+		Assert.Equal(new[] {
+			DiceTurnGesture.TurnDirection.Left, DiceTurnGesture.TurnDirection.Up,
+			DiceTurnGesture.TurnDirection.Right, DiceTurnGesture.TurnDirection.Right }, log.turns);
+	}
+
+	[Fact]
+	public void WatchConnectsGetsReadyAndSteersFiresAndShakeReloads()
+	{
+		Program.ToGame();
+		GearControl gear = Find<GearControl>();
+		GearConnector watch = GearConnector.Instance;
+		Choose(ControlManager.ControlType.GEAR);
+		Assert.Equal("Connecting", Program.Top());
+		Assert.True(watch.scanning);
+		watch.Connect();
+		Assert.Equal("Get Ready", Program.Top());
+		watch.SendAccelerometer(new Vector3(0f, 0f, -1000f));
+		Host.Step();
+		Assert.True(gear.pressReady.activeSelf && !gear.getReady.activeSelf);
+		watch.SendAccelerometer(new Vector3(1000f, 0f, 0f));
+		Host.Step();
+		Assert.True(!gear.pressReady.activeSelf && gear.getReady.activeSelf);
+		GameObject ready = Find<ReadyButton>().gameObject;
+		Program.Tap(ready);
+		Assert.Equal("Get Ready", Program.Top());
+		watch.SendAccelerometer(new Vector3(0f, 0f, -1000f));
+		Assert.Equal(new[] { "READY", "FACE", "READY" }, watch.sent);
+		Program.Tap(ready);
+		Assert.Equal("Ask", Program.Top());
+
+		Fly();
+		watch.SendAccelerometer(new Vector3(300f, -200f, 0f));
+		Assert.Equal(0.498f, Levels.plane.nacc.x, 4);
+		Assert.Equal(-0.332f, Levels.plane.nacc.y, 4);
+		watch.SendLongPress(true);
+		Assert.True(Levels.gun.triggered);
+		watch.SendLongPress(false);
+		Assert.False(Levels.gun.triggered);
+		Weapon bombs = Secondary();
+		watch.SendTap();
+		Assert.True(bombs.triggered);
+
+		GameObject player = Levels.player;
+		watch.SendShake();
+		Host.Step();
+		Host.Step();
+		Assert.True(player == null && Levels.player != null);
+	}
+}
