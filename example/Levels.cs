@@ -82,8 +82,6 @@ public static class Levels
 		logic.colliderRadius = 6f;
 		logic.fire = Go("Fire", go, false);
 		logic.fireSource = logic.fire.AddComponent<AudioSource>();
-		logic.damageIndicators = logic.crashExplosions = logic.waterCrashExplosions = new Transform[0];
-		logic.disableOnCrash = new GameObject[0];
 		go.AddComponent<SphereCollider>().radius = logic.colliderRadius;
 
 		GameObject rack = Go("Rack", go);
@@ -91,7 +89,6 @@ public static class Levels
 		Weapon weapon = go.AddComponent<Weapon>();
 		weapon.weapon = projectile;
 		weapon.weaponRacks = new[] { rack.transform };
-		weapon.flashes = new Transform[0];
 		return logic;
 	}
 
