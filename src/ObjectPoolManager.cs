@@ -15,7 +15,8 @@ public class ObjectPoolManager {
 	/// <summary>
 	/// A reused copy is placed, activated and, when activate is set, gets Activate on its
 	/// IPoolables (Weapon passes false to set the fuze first and activate it itself). A new copy
-	/// activates itself in its own Start/Init, so it gets no Activate here.
+	/// activates itself in its own Start/Init, so it gets no Activate here, and is deactivated
+	/// again when activate is not set.
 	/// </summary>
 	public static GameObject CreatePooled(GameObject prefab, Vector3 position, Quaternion rotation, bool activate = true) {
 		List<GameObject> pool;
@@ -40,6 +41,8 @@ public class ObjectPoolManager {
 		}
 		GameObject copy = (GameObject) Object.Instantiate(prefab, position, rotation);
 		prefabs.Add(copy, prefab);
+		if(!activate)
+			copy.BroadcastMessage("Deactivate", SendMessageOptions.DontRequireReceiver);
 		return copy;
 	}
 	

@@ -51,6 +51,7 @@ public class Tracker
 
         // Turns within track range, but fires only within the shorter shoot range and a cone of
         // pi/partOfPi.
+        weapons.triggered = false;
         if (dir.sqrMagnitude < trackDistanceSqr)
         {
             if (dir.sqrMagnitude < shootDistanceSqr)

@@ -71,6 +71,7 @@ public class Turret : Building
     {
         base.ApplyDamage();
         this.tracker.enabled = false;
+        this.tracker.weapons.triggered = false;
         if (this.repairable)
         {
             // Crew resets to zero and a full crew is requested across all barracks, though fewer

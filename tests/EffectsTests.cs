@@ -11,7 +11,7 @@ public class EffectsTests : GameTest
 	GameObject prefab, shell;
 
 	// 1 thick and red at the head, 0 and blue at the foot.
-	static T Trail<T>(GameObject go, int sections) where T : Section
+	internal static T Trail<T>(GameObject go, int sections) where T : Section
 	{
 		dynamic t = go.AddComponent<T>();
 		t.sectionCount = sections;

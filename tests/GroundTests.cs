@@ -91,11 +91,49 @@ public class GroundTests : GameTest
 		Assert.Equal(State.SUCCESS, mission.state);
 		Assert.Equal(targets + 1, Parts.Stat(StatElements.GROUND_TARGETS));
 		Assert.Equal(2, barracks.soldierCount);
-		// The crew of four runs over and brings the gun back.
-		Walk(6f);
+		// The wreck holds its fire (a shot takes a round, a round reloads only while the trigger is
+		// released); the crew of four runs over and brings the gun back, and it fires again.
+		int ammo = gun.ammoCount;
+		Walk(1f);
+		Assert.True(gun.ammoCount > ammo);
+		Walk(5f);
 		Assert.True(turret.operating && tracker.enabled);
 		Assert.Equal(State.PROGRESS, mission.state);
 		Assert.Empty(Parts.Live<Soldier>());
+		ammo = gun.ammoCount;
+		Host.Run(1f);
+		Assert.True(gun.ammoCount < ammo);
+
+		// Out of the shoot range (1800 m) but within the track range, it holds its fire.
+		turret.GetComponent<Predictor>().tracked.position *= 2.8f;
+		Host.Step();
+		ammo = gun.ammoCount;
+		Host.Run(1f);
+		Assert.True(gun.ammoCount > ammo);
+	}
+
+	[Fact]
+	public void TurretTracersDrawOneRibbonEachFreshOrReusedFromThePool()
+	{
+		Level(0);
+		CustomTrailSectionRenderer trails = null;
+		Build(() =>
+		{
+			Weapon gun = turret.GetComponent<Weapon>();
+			gun.weapon = gun.weaponTrailed = Parts.Shell("Tracer", Constants.Layer.Projectiles);
+			EffectsTests.Trail<TimeTrailSection>(gun.weapon, 2);
+			trails = Levels.Go("Trails").AddComponent<MeshFilter>().gameObject.AddComponent<CustomTrailSectionRenderer>();
+			trails.gameObject.AddComponent<MeshRenderer>();
+			trails.type = SectionRendererHub.Type.TRAIL;
+		});
+		// Firing from about 5 s; the first tracers burst and go back to the pool a second later.
+		for (int frame = 0; frame < 8 * 60; frame++)
+		{
+			Host.Step();
+			Assert.Equal(4 * Parts.Live<TimeTrailSection>().Count, HudTests.Drawn(HudTests.MeshOf(trails)));
+		}
+		// Over 20 shots from a full magazine, with at most 14 tracers in the air: copies were reused.
+		Assert.True(turret.GetComponent<Weapon>().ammoCount < 80);
 	}
 
 	[Fact]
