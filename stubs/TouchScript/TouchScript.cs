@@ -59,8 +59,7 @@ namespace TouchScript.Events
     public class GestureStateChangeEventArgs : EventArgs
     {
         public Gesture.GestureState State { get; private set; }
-        public Gesture.GestureState PreviousState { get; private set; }
-        public GestureStateChangeEventArgs(Gesture.GestureState state, Gesture.GestureState previousState) { State = state; PreviousState = previousState; }
+        public GestureStateChangeEventArgs(Gesture.GestureState state) { State = state; }
     }
 }
 
@@ -68,7 +67,7 @@ namespace TouchScript.Gestures
 {
     public abstract class Gesture : MonoBehaviour
     {
-        public enum GestureState { Possible, Began, Changed, Ended, Cancelled, Failed, Recognized = Ended }
+        public enum GestureState { Possible, Began, Changed, Ended, Failed, Recognized = Ended }
 
         public event EventHandler<GestureStateChangeEventArgs> StateChanged;
         public GestureState State { get; private set; }
@@ -76,12 +75,14 @@ namespace TouchScript.Gestures
 
         protected void SetState(GestureState state)
         {
-            GestureState previous = State;
             State = state;
-            if (StateChanged != null) StateChanged(this, new GestureStateChangeEventArgs(state, previous));
+            if (StateChanged != null) StateChanged(this, new GestureStateChangeEventArgs(state));
             // A finished gesture is ready for the next touch.
-            if (state == GestureState.Ended || state == GestureState.Failed || state == GestureState.Cancelled) State = GestureState.Possible;
+            if (state == GestureState.Ended || state == GestureState.Failed) State = GestureState.Possible;
         }
+
+        // Switched off mid-touch, the gesture fails and forgets the touch: it starts clean when enabled again.
+        void OnDisable() { if (touch != null) { touch = null; SetState(GestureState.Failed); } }
 
         internal virtual void TouchBegan(TouchPoint t) { if (touch == null) touch = t; }
         internal virtual void TouchMoved(TouchPoint t) { }

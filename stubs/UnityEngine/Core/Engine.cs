@@ -321,8 +321,8 @@ namespace UnityEngine
             RunRoutines();
             RunInvokes();
             Phase("LateUpdate");
-            Render();
             FlushDestroys();
+            Render();
             if (pendingLevel >= 0) Host.LoadLevel(pendingLevel);
             Time.frameCount++;
         }

@@ -8,7 +8,7 @@ namespace UnityEngine
         public static Vector3 acceleration;   // read by Input.acceleration
         public static int errors;             // how many errors Debug.LogError printed (exceptions in scripts among them)
 
-        // Forgets everything, as a new process: every object destroyed (OnDisable/OnDestroy), levels, time, input,
+        // Every object destroyed (OnDisable/OnDestroy); levels, time, input,
         // PlayerPrefs, Screen, Physics.gravity back to their defaults.
         public static void Reset()
         {
