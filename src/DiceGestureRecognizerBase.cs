@@ -68,14 +68,4 @@ public abstract class DiceGestureRecognizerBase : EmptyDicePlusListener, IDicePl
 	{
 		OnDisconnect(dicePlus);
 	}
-
-	public void onConnectionFailed(DicePlus dicePlus, int errorCode, string excpMsg)
-	{
-		OnDisconnect(dicePlus);
-	}
-
-	public void onScanStarted() {}
-	public void onScanFinished(bool fail) {}
-	public void onNewDie(DicePlus dicePlus) {}
-	public void onBluetoothStateChanged(DicePlusConnector.BluetoothState state) {}
 }

@@ -258,7 +258,8 @@ public class FlightTests : GameTest
 		Assert.Equal(0.5f, Time.timeScale);
 		Assert.Equal(0.01f, Time.fixedDeltaTime, 5);
 		Assert.Equal(0.5f, MusicManager.Instance.audio.pitch);
-		Assert.Equal(67.5f, Camera.main.fieldOfView, 3);
+		Camera cam = GameObject.FindGameObjectWithTag(Constants.Tags.MainCamera).camera;
+		Assert.Equal(67.5f, cam.fieldOfView, 3);
 		Assert.True(listener.told > 20);
 
 		Program.Press("Fire3", 0f);
@@ -266,7 +267,7 @@ public class FlightTests : GameTest
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(0.02f, Time.fixedDeltaTime, 5);
 		Assert.Equal(1f, MusicManager.Instance.audio.pitch);
-		Assert.Equal(75f, Camera.main.fieldOfView, 3);
+		Assert.Equal(75f, cam.fieldOfView, 3);
 	}
 
 	[Fact]

@@ -52,11 +52,6 @@ public interface IDicePlusConnectorListener
 {
     void onConnectionEstablished(DicePlus dicePlus);
     void onConnectionLost(DicePlus dicePlus);
-    void onConnectionFailed(DicePlus dicePlus, int errorCode, string excpMsg);
-    void onScanStarted();
-    void onScanFinished(bool fail);
-    void onNewDie(DicePlus dicePlus);
-    void onBluetoothStateChanged(DicePlusConnector.BluetoothState state);
 }
 
 public class DicePlusConnector

@@ -46,7 +46,6 @@ public class GearConnector
     public void SendAccelerometer(Vector3 v) { foreach (var l in Live()) l.onAccelerometerReadout(v); }
     public void SendLongPress(bool isPressed) { foreach (var l in Live()) l.OnGearLongPress(isPressed); }
     public void SendTap() { foreach (var l in Live()) l.OnGearTap(); }
-    public void SendMessageFromGear(string msg) { foreach (var l in Live()) l.onReceiveFromGear(msg); }
     public void SendShake() { foreach (var l in Live()) l.SendMessage("OnGearShake", SendMessageOptions.DontRequireReceiver); }
 
     List<GearListener> Live() { return listeners.FindAll(l => l != null); }

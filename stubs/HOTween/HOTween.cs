@@ -8,7 +8,7 @@ using Holoville.HOTween.Core;
 namespace Holoville.HOTween
 {
     public enum UpdateType { Update, TimeScaleIndependentUpdate }
-    public enum EaseType { Linear, EaseOutQuad, EaseInOutQuad, EaseInOutSine }   // EaseOutQuad is the default
+    public enum EaseType { EaseOutQuad, EaseInOutQuad, EaseInOutSine }   // EaseOutQuad is the default
 
     public static class HOTween
     {
@@ -91,7 +91,6 @@ namespace Holoville.HOTween
         {
             if (Gone) return;
             float e = curve != null ? curve.Evaluate(t)
-                : ease == EaseType.Linear ? t
                 : ease == EaseType.EaseInOutQuad ? (t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t))
                 : ease == EaseType.EaseInOutSine ? (1f - (float)Math.Cos(Math.PI * t)) / 2f
                 : 1f - (1f - t) * (1f - t);

@@ -12,7 +12,7 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) => this.seconds = seconds;
     }
 
-    // A running coroutine; yielding it waits until it has finished.
+    // A running coroutine.
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
@@ -21,7 +21,6 @@ namespace UnityEngine
         internal bool done;
         internal int frame;        // frame of the last step: resumes in a later frame only
         internal double until;     // WaitForSeconds end (scaled time)
-        internal Coroutine wait;   // yielded coroutine
     }
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }

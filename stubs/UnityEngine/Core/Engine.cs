@@ -22,7 +22,6 @@ namespace UnityEngine
         internal static readonly List<KeyValuePair<string, Action>> levels = new List<KeyValuePair<string, Action>>();
         internal static readonly List<Behaviour> pending = new List<Behaviour>();
         internal static readonly List<Object> toDestroy = new List<Object>();
-        internal static readonly List<KeyValuePair<Object, double>> timedDestroy = new List<KeyValuePair<Object, double>>();
         internal static readonly List<Coroutine> routines = new List<Coroutine>();
         internal static readonly List<Invocation> invokes = new List<Invocation>();
         internal static int building, frame, nextId, pendingLevel = -1;
@@ -31,7 +30,7 @@ namespace UnityEngine
 
         internal static void Clear()
         {
-            objects.Clear(); levels.Clear(); pending.Clear(); toDestroy.Clear(); timedDestroy.Clear();
+            objects.Clear(); levels.Clear(); pending.Clear(); toDestroy.Clear();
             routines.Clear(); invokes.Clear();
             building = frame = nextId = 0;
             pendingLevel = -1;
@@ -183,7 +182,6 @@ namespace UnityEngine
         static void Resume(Coroutine c)
         {
             c.frame = frame;
-            c.wait = null;
             c.until = 0;
             bool more;
             try { more = c.routine.MoveNext(); }
@@ -191,7 +189,6 @@ namespace UnityEngine
             if (!more) { EndRoutine(c); return; }
             object y = c.routine.Current;
             if (y is WaitForSeconds w) c.until = Time.m_time + w.seconds;
-            else if (y is Coroutine k) c.wait = k;
         }
 
         internal static void EndRoutine(Coroutine c)
@@ -208,7 +205,7 @@ namespace UnityEngine
         static void RunRoutines()
         {
             foreach (Coroutine c in routines.ToArray())
-                if (!c.done && c.frame < frame && (c.wait is null || c.wait.done) && Time.m_time >= c.until - Eps) Resume(c);
+                if (!c.done && c.frame < frame && Time.m_time >= c.until - Eps) Resume(c);
             routines.RemoveAll(c => c.done);
         }
 
@@ -236,17 +233,13 @@ namespace UnityEngine
 
         // ---- destroying (at the end of the frame)
 
-        internal static void Destroy(Object o, float t)
+        internal static void Destroy(Object o)
         {
-            if (!o) return;
-            if (t > 0f) timedDestroy.Add(new KeyValuePair<Object, double>(o, Time.m_time + t));
-            else if (!toDestroy.Contains(o)) toDestroy.Add(o);
+            if (o && !toDestroy.Contains(o)) toDestroy.Add(o);
         }
 
         internal static void FlushDestroys()
         {
-            for (int i = 0; i < timedDestroy.Count; i++)
-                if (timedDestroy[i].Value <= Time.m_time + Eps) { toDestroy.Add(timedDestroy[i].Key); timedDestroy.RemoveAt(i--); }
             while (toDestroy.Count > 0)
             {
                 Object o = toDestroy[0];
@@ -366,10 +359,6 @@ namespace UnityEngine
                 rb.velocity = v;
                 Transform t = go.transform;
                 t.position += v * h;
-                Vector3 w = rb.angularVelocity * Mathf.Clamp01(1f - rb.angularDrag * h);
-                rb.angularVelocity = w;
-                float speed = w.magnitude;
-                if (speed > 0f) t.rotation = Quaternion.AngleAxis(speed * h * Mathf.Rad2Deg, w / speed) * t.rotation;
             }
         }
 

@@ -80,10 +80,7 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value) => Engine.Send(this, methodName, value, true, SendMessageOptions.RequireReceiver, false);
         public void SendMessage(string methodName, SendMessageOptions options) => Engine.Send(this, methodName, null, false, options, false);
         public void SendMessage(string methodName, object value, SendMessageOptions options) => Engine.Send(this, methodName, value, true, options, false);
-        public void BroadcastMessage(string methodName) => Engine.Send(this, methodName, null, false, SendMessageOptions.RequireReceiver, true);
-        public void BroadcastMessage(string methodName, object parameter) => Engine.Send(this, methodName, parameter, true, SendMessageOptions.RequireReceiver, true);
         public void BroadcastMessage(string methodName, SendMessageOptions options) => Engine.Send(this, methodName, null, false, options, true);
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) => Engine.Send(this, methodName, parameter, true, options, true);
 
         // Active scene objects only.
         public static GameObject FindGameObjectWithTag(string tag)
@@ -93,10 +90,6 @@ namespace UnityEngine
             return null;
         }
         public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Engine.objects.FindAll(go => go.tag == tag && go.activeInHierarchy).ToArray();
-        }
 
         // Unity 4 shortcuts.
         public Camera camera => GetComponent<Camera>();

@@ -14,8 +14,6 @@ namespace UnityEngine
         public virtual string name { get { return m_name; } set { m_name = value; } }
 
         public override string ToString() => name + " (" + GetType().FullName + ")";
-        public override bool Equals(object other) => ReferenceEquals(this, other);
-        public override int GetHashCode() => base.GetHashCode();
 
         // A destroyed object reads as null (also through old references).
         public static implicit operator bool(Object o) => !(o is null) && !o.destroyed;
@@ -26,8 +24,7 @@ namespace UnityEngine
         }
         public static bool operator !=(Object a, Object b) => !(a == b);
 
-        public static void Destroy(Object obj) => Engine.Destroy(obj, 0f);
-        public static void Destroy(Object obj, float t) => Engine.Destroy(obj, t);
+        public static void Destroy(Object obj) => Engine.Destroy(obj);
 
         public static void DontDestroyOnLoad(Object target)
         {

@@ -10,9 +10,8 @@ namespace UnityEngine
         internal static float m_delta;
         internal static bool inFixed;
 
-        // Inside FixedUpdate deltaTime is the fixed step and time the fixed time.
+        // Inside FixedUpdate deltaTime is the fixed step.
         public static float deltaTime => inFixed ? fixedDeltaTime : m_delta;
-        public static float time => (float)(inFixed ? m_fixed : m_time);
         public static float fixedTime => (float)m_fixed;
         public static float realtimeSinceStartup => (float)m_real;
         public static float unscaledDeltaTime { get; internal set; }
@@ -43,10 +42,8 @@ namespace UnityEngine
 
         public static Vector3 acceleration => Host.acceleration;
 
-        public static bool GetKey(string name) => held.Contains("k" + name);
         public static bool GetKeyDown(string name) => down.Contains("k" + name);
         public static bool GetKeyUp(string name) => up.Contains("k" + name);
-        public static bool GetButton(string buttonName) => held.Contains("b" + buttonName);
         public static bool GetButtonDown(string buttonName) => down.Contains("b" + buttonName);
         public static bool GetButtonUp(string buttonName) => up.Contains("b" + buttonName);
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0f;

@@ -13,15 +13,11 @@ namespace UnityEngine
         public Vector3 center, extents;
 
         public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
-
-        public Vector3 size { get { return extents * 2f; } set { extents = value * 0.5f; } }
     }
 
     public struct LayerMask
     {
         int mask;
-
-        public int value { get { return mask; } set { mask = value; } }
 
         public static implicit operator int(LayerMask m) { return m.mask; }
         public static implicit operator LayerMask(int i) { LayerMask m = new LayerMask(); m.mask = i; return m; }

@@ -8,10 +8,8 @@ namespace UnityEngine
     // isPlaying stays true from Play until Stop; PlayOneShot counts its shots in `oneShots`.
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
         public bool loop;
         public float pitch = 1f;
-        public float volume = 1f;
         [NonSerialized] bool playing;
         [NonSerialized] public int oneShots;
 

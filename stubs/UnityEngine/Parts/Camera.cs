@@ -24,27 +24,12 @@ namespace UnityEngine
         // The camera the frame loop is rendering with now (null outside rendering).
         public static Camera current { get; internal set; }
 
-        // The first enabled camera tagged "MainCamera".
-        public static Camera main
-        {
-            get
-            {
-                foreach (GameObject go in GameObject.FindGameObjectsWithTag("MainCamera"))
-                {
-                    Camera c = go.GetComponent<Camera>();
-                    if (c != null && c.enabled) return c;
-                }
-                return null;
-            }
-        }
-
         // Width over height; the screen's unless set.
         public float aspect
         {
             get { return aspectSet ? aspectValue : Screen.width / (float)Screen.height; }
             set { aspectValue = value; aspectSet = true; }
         }
-        public void ResetAspect() { aspectSet = false; }
 
         // OpenGL-style projection from fieldOfView/aspect/clip planes (or orthographicSize); once set, the set matrix stays.
         public Matrix4x4 projectionMatrix
@@ -61,7 +46,6 @@ namespace UnityEngine
             }
             set { projectionValue = value; projectionSet = true; }
         }
-        public void ResetProjectionMatrix() { projectionSet = false; }
 
         // World to camera space; the camera looks down -z in camera space.
         public Matrix4x4 worldToCameraMatrix

@@ -7,8 +7,6 @@ namespace UnityEngine
     {
         public static bool isDebugBuild { get { return true; } }
 
-        public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Host.errors++; Console.WriteLine("Error: " + message); }
     }
 

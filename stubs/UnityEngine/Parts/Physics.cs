@@ -10,13 +10,11 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        public Vector3 center;
         public Vector3 size = Vector3.one;
     }
 
     public class SphereCollider : Collider
     {
-        public Vector3 center;
         public float radius = 0.5f;
     }
 
@@ -33,7 +31,6 @@ namespace UnityEngine
         public bool isKinematic;
         public float drag;
         public float angularDrag = 0.05f;
-        public float mass = 1f;
         public Vector3 centerOfMass;
         public float sleepVelocity = 0.14f;
         public float sleepAngularVelocity = 0.14f;
@@ -43,12 +40,11 @@ namespace UnityEngine
     public struct ContactPoint
     {
         public Vector3 point;
-        public Vector3 normal;
         public Collider thisCollider;
         public Collider otherCollider;
     }
 
-    // Made by the host for OnCollisionEnter/Stay/Exit; gameObject and transform default to the collider's.
+    // Made by the host for OnCollisionEnter/Stay/Exit; gameObject defaults to the collider's.
     public class Collision
     {
         GameObject go;
@@ -60,16 +56,12 @@ namespace UnityEngine
             get { return go != null ? go : collider != null ? collider.gameObject : null; }
             set { go = value; }
         }
-        public Transform transform { get { GameObject g = gameObject; return g != null ? g.transform : null; } }
     }
 
     public struct RaycastHit
     {
         public Vector3 point;
-        public Vector3 normal;
         public float distance;
-        public Collider collider;
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
     }
 
     public static class Physics

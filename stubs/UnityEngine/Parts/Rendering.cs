@@ -54,7 +54,6 @@ namespace UnityEngine
 
         public void SetVertexCount(int count) { Array.Resize(ref positions, count); }
         public void SetPosition(int index, Vector3 position) { positions[index] = position; }
-        public Vector3 GetPosition(int index) { return positions[index]; }
     }
 
     public class Material : Object
@@ -124,7 +123,6 @@ namespace UnityEngine
     public class Light : Behaviour
     {
         public Color color = Color.white;
-        public float intensity = 1f;
     }
 
     public enum FogMode { Linear = 1, Exponential = 2, ExponentialSquared = 3 }
@@ -170,16 +168,13 @@ namespace UnityEngine
 
         public bool isPlaying { get { return playing; } }
         public void Play() { playing = true; }
-        public void Stop() { playing = false; }
     }
 
-    // Legacy particles: Emit() counts one burst in `emitted`, Emit(count) adds count.
+    // Legacy particles: Emit() counts one burst in `emitted`.
     public class ParticleEmitter : Component
     {
-        public bool emit = true;
         [NonSerialized] public int emitted;
 
         public void Emit() { emitted++; }
-        public void Emit(int count) { emitted += count; }
     }
 }
