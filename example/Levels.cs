@@ -27,7 +27,10 @@ public static class Levels
 	{
 		GameObject go = new GameObject(name);
 		if (parent != null)
+		{
 			go.transform.parent = parent.transform;
+			go.transform.localPosition = Vector3.zero;
+		}
 		go.SetActive(active);
 		return go;
 	}
@@ -145,11 +148,12 @@ public static class Levels
 		weapons.primary = gun;
 		// The second weapon: bombs, one at a time.
 		GameObject bomb = Go("Bomb");
-		bomb.AddComponent<Rigidbody>();
+		bomb.AddComponent<Rigidbody>().useGravity = false;
 		bomb.AddComponent<BombPhysics>();
 		bomb.AddComponent<Missile>();
 		GameObject bay = Go("Bomb Bay", player);
 		weapons.secondary = bay.AddComponent<Weapon>();
+		weapons.secondary.plane = player.transform;
 		weapons.secondary.weapon = Host.Prefab(bomb);
 		weapons.secondary.weaponRacks = new[] { bay.transform };
 		weapons.secondary.fireSpeed = 0f;
@@ -201,12 +205,12 @@ public static class Levels
 		touchChoice = Button<ChangeControls>("Touch", controls, b => { b.type = ControlManager.ControlType.TOUCH; b.coactivate = controlButton.GetComponent<ControlButton>(); });
 		Button<ReadyButton>("Ready", getReady, b => { b.diceControl = dice; b.gearControl = gear; });
 
-		// The keyboard (debug keys, pause), shown with the touch control's elements by the question
-		// scene.
+		// The keyboard (engine start, debug keys, pause), shown with every control type's elements by
+		// the question scene.
 		keys = Go("Keys");
 		keys.AddComponent<KeysControl>().scene = pause.transform;
 		EnableElements elements = ask.AddComponent<EnableElements>();
-		elements.touchElements = new[] { keys };
+		elements.touchElements = elements.touchAccelerometer = elements.diceElements = elements.gearElements = new[] { keys };
 		noTutorial = Button<ReplaceTutorialScene>("No", ask);
 		back = Button<BackButton>("Back", pause);
 	}

@@ -142,50 +142,53 @@ public class CombatTests : GameTest
 	}
 
 	[Fact]
-	public void BombFallsOntoThePointerAlsoInBulletTimeIndicatorShowsDistance()
+	public void BombFromTheBayFallsAtGOntoThePointerAlsoInBulletTimeIndicatorShowsDistance()
 	{
-		Weapon rack = null;
+		Play();
+		Program.TakeOff();
+		Weapon bay = Levels.player.GetComponent<PlaneWeapons>().secondary;
 		TrajectorySimulation sim = null;
 		Build(() =>
 		{
-			Levels.Go("Music").AddComponent<MusicManager>();
-			Levels.Go("Logic").AddComponent<BulletTime>();
-			GameObject bomb = Levels.Go("Bomb");
-			bomb.AddComponent<Rigidbody>().useGravity = false;
-			bomb.AddComponent<BombPhysics>();
-			PlanePhysics plane = Parts.Plane("Plane", 100f);
-			plane.transform.position = new Vector3(0f, 200f, 0f);
-			rack = Parts.Gun(plane, Host.Prefab(bomb));
-			rack.oneShootWeapon = true;
-			rack.fireSpeed = 0f;
-			sim = plane.gameObject.AddComponent<TrajectorySimulation>();
-			sim.rack = plane.transform;
+			sim = Levels.player.AddComponent<TrajectorySimulation>();
+			sim.rack = bay.transform;
 			sim.pointer = Levels.Go("Pointer").transform;
 			sim.distanceIndicator = Parts.Shown<AlphaIndicator>("Distance");
 			sim.distanceTreshold = 1000f;
 		});
 		Material tint = sim.distanceIndicator.renderer.material;
-		// Drops a bomb; it reaches the ground (y 0) where the pointer was.
+		// Fire2 drops one bomb at the plane with its velocity; it falls at g (BombPhysics) to the
+		// sea (y 0) where the pointer was.
 		System.Action drop = () =>
 		{
-			rack.triggered = true;
+			Assert.Equal(1, bay.ammoCount);
+			Program.Press("Fire2", 0f);
 			BombPhysics bomb = null;
 			while (bomb == null)
 			{
-				Host.Step();
+				Program.Frame();
 				bomb = (BombPhysics)Object.FindObjectOfType(typeof(BombPhysics));
 			}
+			Assert.True((bomb.transform.position - Levels.player.transform.position).magnitude < 0.01f);
+			Assert.True((bomb.rigidbody.velocity - Levels.player.rigidbody.velocity).magnitude < 0.01f);
+			Assert.Equal(0, bay.ammoCount);
 			Vector3 mark = sim.pointer.position, from = sim.rack.position;
 			Assert.Equal((from - mark).magnitude / 1000f, tint.GetColor("_TintColor").a, 2);
+			float vy = bomb.rigidbody.velocity.y, t = Time.fixedTime;
+			Program.Run(0.2f);
+			Assert.Equal(vy + Physics.gravity.y * (Time.fixedTime - t), bomb.rigidbody.velocity.y, 3);
 			while (bomb.transform.position.y > 0f)
-				Host.Step();
+				Program.Frame();
 			Vector3 miss = bomb.transform.position - mark;
 			Assert.True(new Vector2(miss.x, miss.z).magnitude < 1.5f);
+			Assert.Single(Parts.Live<BombPhysics>());
 			Object.Destroy(bomb.gameObject);
 		};
 		drop();
-		BulletTime.Instance.ToggleBulletTime();
-		Host.Run(1.5f);
+		// The bay reloads its one bomb.
+		Program.Run(3f);
+		Program.Press("b", 0f);
+		Program.Run(1.5f);
 		Assert.Equal(0.01f, Time.fixedDeltaTime, 4);
 		drop();
 

@@ -30,29 +30,30 @@ public class ControlTests : GameTest
 		Program.Tap(choice.gameObject);
 	}
 
-	// The question closed and the game in flight; the keyboard, which sets the steering every
-	// frame, put away.
+	// The question closed and the engine started with Fire1: the keys are shown with every control.
 	static void Fly()
 	{
 		Program.Tap(Levels.noTutorial);
-		Levels.keys.SetActive(false);
-		MainLogic.Instance.setState(MainLogic.State.FLIGHT);
+		Program.Press("Fire1", 0f);
+		Assert.Equal(1f, Levels.plane.thrust);
+		Assert.Equal(MainLogic.State.FLIGHT, MainLogic.Instance.state);
 	}
 
-	// A secondary weapon for the player.
-	static Weapon Secondary()
+	// The control's input, once a frame (a readout, a finger's move; the tilt is read in its Update,
+	// after the keys'), still steers while the keys rewrite nacc from the axes in each Update: after
+	// a second the plane has pitched to it.
+	static void Pitches(System.Action input, float pitch)
 	{
-		Weapon w = null;
-		Build(() =>
+		for (int i = 0; i < 60; i++)
 		{
-			w = Levels.player.AddComponent<Weapon>();
-			w.weapon = Levels.bullet;
-			w.weaponRacks = Levels.gun.weaponRacks;
-			w.flashes = new Transform[0];
-		});
-		Levels.player.GetComponent<PlaneWeapons>().secondary = w;
-		return w;
+			input();
+			Program.Frame();
+		}
+		Assert.Equal(pitch, Levels.player.transform.eulerAngles.x, 1f);
 	}
+
+	// The level's own bomb bay.
+	static Weapon Bay() { return Levels.player.GetComponent<PlaneWeapons>().secondary; }
 
 	[Fact]
 	public void TiltSteersFromTheCalibratedPositionClampedAndOnlyInGame()
@@ -86,6 +87,7 @@ public class ControlTests : GameTest
 		Host.Step();
 		Assert.Equal(1f, Levels.plane.nacc.x, 3);
 		Assert.Equal(-0.8f, Levels.plane.nacc.y, 3);
+		Pitches(() => { }, 300f);
 	}
 
 	[Fact]
@@ -119,8 +121,7 @@ public class ControlTests : GameTest
 		Assert.Equal(35f, pad.smallCircle.trans.position.x, 3);
 		touch.MoveTouch(id, new Vector3(10f, -300f, 0f));
 		Assert.Equal(new Vector3(0f, -1f, 0f), plane.nacc);
-		Program.Run(1f);
-		Assert.Equal(285f, Levels.player.transform.eulerAngles.x, 1f);
+		Pitches(() => touch.MoveTouch(id, new Vector3(10f, -300f, 0f)), 285f);
 		touch.EndTouch(id);
 		Assert.Equal(Vector3.zero, plane.nacc);
 		Assert.False(pad.bigCircle.enabled || pad.smallCircle.enabled);
@@ -136,7 +137,7 @@ public class ControlTests : GameTest
 	public void TouchFiresPrimaryWhileHeldAndSecondaryOnTapInFlightOnlyAndButtonTogglesBulletTime()
 	{
 		Play();
-		Weapon gun = Levels.gun, bombs = Secondary();
+		Weapon gun = Levels.gun, bombs = Bay();
 		GameObject fire = null, slow = null;
 		Build(() =>
 		{
@@ -161,7 +162,7 @@ public class ControlTests : GameTest
 		TouchManager.Instance.EndTouch(id);
 		Assert.False(gun.triggered || bombs.triggered);
 		Program.Tap(fire);
-		Assert.True(bombs.triggered);
+		Assert.Single(Parts.Live<BombPhysics>());
 
 		Program.Tap(slow);
 		Program.Run(1.5f);
@@ -198,18 +199,16 @@ public class ControlTests : GameTest
 		die.SendAccelerometer(2, new Vector3(300f, -200f, -900f));
 		Assert.Equal(0.332f, Levels.plane.nacc.x, 4);
 		Assert.Equal(-0.498f, Levels.plane.nacc.y, 4);
-		die.SendAccelerometer(3, new Vector3(-700f, 0f, -900f));
-		Assert.Equal(1f, Levels.plane.nacc.y);
+		Pitches(() => die.SendAccelerometer(3, new Vector3(-700f, 0f, -900f)), 75f);
 		die.SendTouch(4, 1, 1);
 		Program.Run(0.7f);
 		Assert.True(Levels.gun.triggered);
 		die.SendTouch(5, 0, 1);
 		Assert.False(Levels.gun.triggered);
-		Weapon bombs = Secondary();
 		die.SendTouch(6, 4, 4);
 		Host.Step();
 		die.SendTouch(7, 0, 4);
-		Assert.True(bombs.triggered);
+		Assert.True(Bay().triggered);
 
 		DicePlusConnector.Instance.Disconnect(die);
 		Assert.Equal("Disconnected", Program.Top());
@@ -308,13 +307,13 @@ public class ControlTests : GameTest
 		watch.SendAccelerometer(new Vector3(300f, -200f, 0f));
 		Assert.Equal(0.498f, Levels.plane.nacc.x, 4);
 		Assert.Equal(-0.332f, Levels.plane.nacc.y, 4);
+		Pitches(() => watch.SendAccelerometer(new Vector3(0f, -700f, 0f)), 285f);
 		watch.SendLongPress(true);
 		Assert.True(Levels.gun.triggered);
 		watch.SendLongPress(false);
 		Assert.False(Levels.gun.triggered);
-		Weapon bombs = Secondary();
 		watch.SendTap();
-		Assert.True(bombs.triggered);
+		Assert.True(Bay().triggered);
 
 		GameObject player = Levels.player;
 		watch.SendShake();
