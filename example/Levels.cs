@@ -32,7 +32,7 @@ public static class Levels
 		return go;
 	}
 
-	static GameObject Button<T>(string name, GameObject scene, Action<T> set = null) where T : TouchButton
+	public static GameObject Button<T>(string name, GameObject scene, Action<T> set = null) where T : TouchButton
 	{
 		GameObject go = Go(name, scene);
 		go.AddComponent<TapGesture>();
@@ -73,7 +73,7 @@ public static class Levels
 	}
 
 	// A plane of the game: physics, audio, damage, and a gun firing the given projectile.
-	static PlaneColliderLogic Plane<TLogic>(GameObject go, GameObject projectile) where TLogic : PlaneColliderLogic
+	public static PlaneColliderLogic Plane<TLogic>(GameObject go, GameObject projectile) where TLogic : PlaneColliderLogic
 	{
 		go.AddComponent<Rigidbody>().useGravity = false;
 		go.AddComponent<AudioSource>();
@@ -92,7 +92,7 @@ public static class Levels
 		return logic;
 	}
 
-	static GameObject Projectile(string name, int layer)
+	public static GameObject Projectile(string name, int layer)
 	{
 		GameObject go = Go(name);
 		go.layer = layer;

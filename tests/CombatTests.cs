@@ -8,17 +8,6 @@ using static TimeWatcher;
 // Scene pieces the combat and ground tests build from the game's components.
 static class Parts
 {
-	public static GameObject Shell(string name) { return Shell(name, Layer.PlayerProjectiles); }
-
-	public static GameObject Shell(string name, int layer)
-	{
-		GameObject go = Levels.Go(name);
-		go.layer = layer;
-		go.AddComponent<Rigidbody>().useGravity = false;
-		go.AddComponent<Missile>();
-		return Host.Prefab(go);
-	}
-
 	public static PlanePhysics Plane(string name, float speed = 0f)
 	{
 		GameObject go = Levels.Go(name);
@@ -111,8 +100,8 @@ public class CombatTests : GameTest
 		Weapon gun = null;
 		Build(() =>
 		{
-			gun = Parts.Gun(Parts.Plane("Plane"), Parts.Shell("Plain"));
-			gun.weaponTrailed = Parts.Shell("Tracer");
+			gun = Parts.Gun(Parts.Plane("Plane"), Levels.Projectile("Plain", Layer.PlayerProjectiles));
+			gun.weaponTrailed = Levels.Projectile("Tracer", Layer.PlayerProjectiles);
 			gun.unlimitedAmmo = false;
 			gun.ammoCapacity = gun.ammoCount = 20;
 			gun.ammoLoadTime = 2f;
@@ -214,7 +203,7 @@ public class CombatTests : GameTest
 			body.AddComponent<Rigidbody>();
 			body.AddComponent<BoxCollider>();
 			TorpedoCarrier carrier = body.AddComponent<TorpedoCarrier>();
-			carrier.torpedoPrefab = Parts.Shell("Torpedo");
+			carrier.torpedoPrefab = Levels.Projectile("Torpedo", Layer.PlayerProjectiles);
 			carrier.torpedoPrefab.GetComponent<Missile>().MoveSpeed = 15f;
 			PlanePhysics plane = Parts.Plane("Plane", 50f);
 			plane.transform.rotation = Quaternion.Euler(20f, 40f, 0f);
@@ -261,16 +250,11 @@ public class CombatTests : GameTest
 		Assert.Same(deck.transform, cam.smoothFollow.target);
 	}
 
-	// A plane of the given collider logic, with crash effects as prefabs.
+	// A plane of the given collider logic as the levels make it, with crash effects as prefabs.
 	static T Plane<T>(string name) where T : PlaneColliderLogic
 	{
-		GameObject go = Parts.Plane(name, 60f).gameObject;
-		go.AddComponent<AudioSource>();
-		go.AddComponent<SphereCollider>();
-		T logic = go.AddComponent<T>();
-		logic.colliderRadius = 6f;
-		logic.fire = Levels.Go("Fire", go, false);
-		logic.fireSource = logic.fire.AddComponent<AudioSource>();
+		T logic = (T)Levels.Plane<T>(Levels.Go(name), Levels.Projectile("Shell", Layer.PlayerProjectiles));
+		logic.GetComponent<Weapon>().tempParent = Levels.Go("Temp").transform;
 		logic.crashExplosions = new[] { Host.Prefab(Levels.Go("Boom")).transform };
 		logic.waterCrashExplosions = new[] { Host.Prefab(Levels.Go("Splash")).transform };
 		return logic;
@@ -279,27 +263,18 @@ public class CombatTests : GameTest
 	static int Count(string name) { return Parts.Live<GameObject>().Count(g => g.name == name); }
 
 	[Fact]
-	public void EnemyShotDownInTheExampleCrashesBurningAndCountsOnce()
-	{
-		int kills = Parts.Stat(StatElements.AIRCRAFTS);
-		Assert.Equal(0, Program.Main());
-		PlaneColliderLogic enemy = Levels.enemy.GetComponent<PlaneColliderLogic>();
-		Assert.True(Levels.enemyPlane.crashed && enemy.damage >= enemy.damageLimit);
-		Assert.True(enemy.fire.activeSelf && enemy.rigidbody.useGravity);
-		Assert.Equal(kills + 1, Parts.Stat(StatElements.AIRCRAFTS));
-	}
-
-	[Fact]
 	public void HitsAddDamageIndicatorsFollowOverTheLimitThePlayerCrashes()
 	{
 		PlayerPlaneColliderLogic logic = null;
 		Transform needle = null;
+		Collider sea = null;
 		ParticleSystem smoke = null;
 		Build(() =>
 		{
 			Levels.Go("Music").AddComponent<MusicManager>();
 			Levels.Go("Logic").AddComponent<MainLogic>().state = MainLogic.State.FLIGHT;
 			logic = Plane<PlayerPlaneColliderLogic>("Player");
+			logic.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
 			GameObject cam = Levels.Go("Main Camera");
 			(logic.cameraScript = cam.AddComponent<CameraScript>()).target = logic.transform;
 			cam.AddComponent<CameraShake>();
@@ -310,12 +285,15 @@ public class CombatTests : GameTest
 			ps.color = new Gradient();
 			logic.damageIndicators = new[] { dial.transform };
 			PlaneWeapons weapons = logic.gameObject.AddComponent<PlaneWeapons>();
-			GameObject shell = Parts.Shell("Shell");
-			weapons.primary = Parts.Gun(logic, shell);
-			weapons.secondary = Parts.Gun(logic, shell);
+			weapons.primary = logic.GetComponent<Weapon>();
+			weapons.secondary = Parts.Gun(logic, weapons.primary.weapon);
+			(sea = Levels.Go("Sea").AddComponent<BoxCollider>()).gameObject.layer = Layer.Water;
 		});
 		Transform cam = logic.cameraScript.transform, p = logic.transform;
 		Weapon[] guns = logic.GetComponents<Weapon>();
+		// The main camera follows behind and above, turned with the plane; a hit shakes it, and it settles.
+		float Off() => (cam.position - (p.position - p.forward * 12f + p.up * 3f)).magnitude;
+		Assert.True(Off() < 1e-3f && cam.rotation == p.rotation);
 		// Two blasts in one frame both count.
 		Parts.Hit(logic, 30f);
 		Parts.Hit(logic, 2f);
@@ -325,7 +303,9 @@ public class CombatTests : GameTest
 		Assert.Equal(new[] { "vibrate-hithard", "vibrate-hit" }, GearConnector.Instance.sent);
 		Assert.Equal(30f + 300f * 0.32f, needle.localRotation.eulerAngles.z, 2);
 		Assert.True(smoke.isPlaying);
-		Assert.True((cam.position - (p.position - p.forward * 12f + p.up * 3f)).magnitude > 1e-3f);
+		Assert.InRange(Off(), 1e-3f, 0.52f);
+		Host.Run(0.6f);
+		Assert.True(Off() < 1e-3f);
 
 		guns[0].triggered = guns[1].triggered = true;
 		Parts.Hit(logic, 70f);
@@ -333,23 +313,28 @@ public class CombatTests : GameTest
 		Assert.True(logic.plane.crashed && logic.rigidbody.useGravity && logic.fire.activeSelf);
 		Assert.Equal(MainLogic.State.CRASHED, MainLogic.Instance.state);
 		Assert.Equal(CameraScript.State.CRASHED, logic.cameraScript.updateRotation);
+		Assert.Contains("vibrate-crash", GearConnector.Instance.sent);
 		Assert.False(guns[0].triggered || guns[1].triggered);
 		Assert.Equal(330f, needle.localRotation.eulerAngles.z, 2);
 		Assert.Equal(1, Count("Boom(Clone)"));
+		// The wreck falling into the sea splashes.
+		logic.SendMessage("OnTriggerEnter", sea);
+		Assert.Equal(1, Count("Splash(Clone)"));
 		Parts.Hit(logic, 30f);
 		Host.Step();
 		Assert.Equal(102f, logic.damage);
 	}
 
 	[Fact]
-	public void OnlyNonWheelContactsCrashAndTheWreckSplashesOnce()
+	public void OnlyNonWheelContactsCrashTheWreckSplashesOnceAndAKillCountsOnce()
 	{
-		EnemyPlaneColliderLogic a = null;
+		EnemyPlaneColliderLogic a = null, b = null;
 		Collider wheel = null, ground = null, sea = null, shell = null;
 		Build(() =>
 		{
 			Levels.Go("Music").AddComponent<MusicManager>();
 			a = Plane<EnemyPlaneColliderLogic>("A");
+			(b = Plane<EnemyPlaneColliderLogic>("B")).transform.position = new Vector3(100f, 0f, 0f);
 			(wheel = Levels.Go("Wheel", a.gameObject).AddComponent<SphereCollider>()).tag = Tags.Wheels;
 			ground = Levels.Go("Ground").AddComponent<BoxCollider>();
 			(sea = Levels.Go("Sea").AddComponent<BoxCollider>()).gameObject.layer = Layer.Water;
@@ -373,23 +358,14 @@ public class CombatTests : GameTest
 		a.SendMessage("OnTriggerEnter", sea);
 		Assert.Equal(1, Count("Boom(Clone)"));
 		Assert.Equal(1, Count("Splash(Clone)"));
-		// Only a kill counts.
+		// Only a kill counts, once: B shot down burns and falls; a later hit adds nothing.
 		Assert.Equal(kills, Parts.Stat(StatElements.AIRCRAFTS));
-	}
-
-	[Fact]
-	public void PlayerFallingIntoTheSeaInTheGameLevelCrashes()
-	{
-		Play();
-		Program.TakeOff();
-		GameObject sea = Levels.Go("Sea");
-		sea.layer = Layer.Water;
-		Levels.player.SendMessage("OnTriggerEnter", sea.AddComponent<BoxCollider>());
+		Parts.Hit(b, 100f);
 		Host.Step();
-		Assert.True(Levels.plane.crashed);
-		Assert.Equal(MainLogic.State.CRASHED, MainLogic.Instance.state);
-		Assert.Equal(CameraScript.State.CRASHED, Levels.player.GetComponent<PlayerPlaneColliderLogic>().cameraScript.updateRotation);
-		Assert.Contains("vibrate-crash", GearConnector.Instance.sent);
+		Parts.Hit(b, 100f);
+		Host.Step();
+		Assert.True(b.plane.crashed && b.fire.activeSelf && b.rigidbody.useGravity);
+		Assert.Equal(kills + 1, Parts.Stat(StatElements.AIRCRAFTS));
 	}
 
 	[Fact]

@@ -9,25 +9,13 @@ public class ControlTests : GameTest
 {
 	static T Find<T>() where T : Object { return (T)Object.FindObjectOfType(typeof(T)); }
 
-	// A button as the levels make them, on a scene root (inside Build).
-	static T Button<T>(GameObject scene) where T : TouchButton
-	{
-		GameObject go = Levels.Go(typeof(T).Name, scene);
-		go.AddComponent<TapGesture>();
-		return go.AddComponent<T>();
-	}
-
 	// In the game level (ToGame done): the control chosen on the controls scene, as the touch one is.
 	static void Choose(ControlManager.ControlType type)
 	{
-		ChangeControls choice = null;
-		Build(() =>
-		{
-			choice = Button<ChangeControls>(Levels.controls);
-			choice.type = type;
-			choice.coactivate = Levels.touchChoice.GetComponent<ChangeControls>().coactivate;
-		});
-		Program.Tap(choice.gameObject);
+		GameObject choice = null;
+		Build(() => choice = Levels.Button<ChangeControls>("Choice", Levels.controls,
+			b => { b.type = type; b.coactivate = Levels.touchChoice.GetComponent<ChangeControls>().coactivate; }));
+		Program.Tap(choice);
 	}
 
 	// The question closed and the game in flight; the keyboard, which sets the steering every
@@ -62,7 +50,7 @@ public class ControlTests : GameTest
 		Build(() =>
 		{
 			ControlButton control = (ControlButton)Levels.touchChoice.GetComponent<ChangeControls>().coactivate;
-			calibrate = Button<CalibrateAccelerometer>(control.accScene.gameObject);
+			calibrate = Levels.Button<CalibrateAccelerometer>("Calibrated", control.accScene.gameObject).GetComponent<CalibrateAccelerometer>();
 			calibrate.control = Levels.Go("Tilt").AddComponent<AccControl>();
 		});
 		Choose(ControlManager.ControlType.ACCELEROMETER);
@@ -169,7 +157,7 @@ public class ControlTests : GameTest
 	}
 
 	[Fact]
-	public void DieConnectsGetsReadyFaceUpAndSteersFiresAndIsLostInGame()
+	public void DieConnectsGetsReadyFaceUpAndSteersFiresShakeReloadsAndIsLost()
 	{
 		Program.ToGame();
 		DiceControl dice = Find<DiceControl>();
@@ -177,6 +165,7 @@ public class ControlTests : GameTest
 		{
 			dice.gameObject.AddComponent<DiceLongPressGesture>();
 			dice.gameObject.AddComponent<DiceTapGesture>();
+			dice.gameObject.AddComponent<DiceShakeGesture>();
 		});
 		Choose(ControlManager.ControlType.DICE);
 		Assert.Equal("Connecting", Program.Top());
@@ -184,64 +173,48 @@ public class ControlTests : GameTest
 		Assert.Equal("Get Ready", Program.Top());
 		Host.Step();
 		Assert.StartsWith("fade SIDE_4", die.animations[die.animations.Count - 1]);
+		// Ready is taken only while the die lies face up (within 30 degrees).
+		GameObject ready = Find<ReadyButton>().gameObject;
+		Program.Tap(ready);
+		Assert.Equal("Get Ready", Program.Top());
 		die.SendAccelerometer(1, new Vector3(0f, 0f, -1000f));
 		Host.Run(0.6f);
 		Assert.StartsWith("blink SIDE_3", die.animations[die.animations.Count - 1]);
 		Assert.True(dice.pressReady.activeSelf && !dice.getReady.activeSelf);
-		Program.Tap(Find<ReadyButton>().gameObject);
+		die.SendAccelerometer(2, new Vector3(0f, 700f, -700f));
+		Program.Tap(ready);
+		Assert.Equal("Get Ready", Program.Top());
+		die.SendAccelerometer(3, new Vector3(0f, 400f, -900f));
+		Program.Tap(ready);
 		Assert.Equal("Ask", Program.Top());
 		Assert.Equal("standard SIDE_ALL 10 PLAIN", die.animations[die.animations.Count - 1]);
-		die.SendAccelerometer(2, new Vector3(300f, -200f, -900f));
+		die.SendAccelerometer(4, new Vector3(300f, -200f, -900f));
 		Assert.Equal(Vector3.zero, Levels.plane.nacc);
 
 		Fly();
-		die.SendAccelerometer(2, new Vector3(300f, -200f, -900f));
+		die.SendAccelerometer(4, new Vector3(300f, -200f, -900f));
 		Assert.Equal(0.332f, Levels.plane.nacc.x, 4);
 		Assert.Equal(-0.498f, Levels.plane.nacc.y, 4);
-		die.SendAccelerometer(3, new Vector3(-700f, 0f, -900f));
+		die.SendAccelerometer(5, new Vector3(-700f, 0f, -900f));
 		Assert.Equal(1f, Levels.plane.nacc.y);
-		die.SendTouch(4, 1, 1);
+		die.SendTouch(6, 1, 1);
 		Program.Run(0.7f);
 		Assert.True(Levels.gun.triggered);
-		die.SendTouch(5, 0, 1);
+		die.SendTouch(7, 0, 1);
 		Assert.False(Levels.gun.triggered);
 		Weapon bombs = Secondary();
-		die.SendTouch(6, 4, 4);
+		die.SendTouch(8, 4, 4);
 		Host.Step();
-		die.SendTouch(7, 0, 4);
+		die.SendTouch(9, 0, 4);
 		Assert.True(bombs.triggered);
 
+		// Shaken, the level reloads after a frame; the die lost meanwhile pauses on the disconnected scene.
+		GameObject player = Levels.player;
+		die.SendAccelerometer(10, new Vector3(3000f, 0f, 0f));
 		DicePlusConnector.Instance.Disconnect(die);
 		Assert.Equal("Disconnected", Program.Top());
 		Assert.Single(SceneManager.Instance.scenes);
 		Assert.Equal(0f, Time.timeScale);
-	}
-
-	[Fact]
-	public void DieConnectedBeforeChoosingWaitsFaceUpForReadyAndShakeReloadsTheLevel()
-	{
-		Program.ToGame();
-		DiceControl dice = Find<DiceControl>();
-		Build(() => dice.gameObject.AddComponent<DiceShakeGesture>());
-		DicePlus die = DicePlusConnector.Instance.Connect();
-		die.SendAccelerometer(1, new Vector3(0f, 0f, -1000f));
-		Assert.Equal("Controls", Program.Top());
-		Choose(ControlManager.ControlType.DICE);
-		Assert.Equal("Get Ready", Program.Top());
-		GameObject ready = Find<ReadyButton>().gameObject;
-		Program.Tap(ready);
-		Assert.Equal("Get Ready", Program.Top());
-		die.SendAccelerometer(2, new Vector3(0f, 0f, -1000f));
-		die.SendAccelerometer(3, new Vector3(0f, 700f, -700f));
-		Program.Tap(ready);
-		Assert.Equal("Get Ready", Program.Top());
-		die.SendAccelerometer(4, new Vector3(0f, 400f, -900f));
-		Program.Tap(ready);
-		Assert.Equal("Ask", Program.Top());
-
-		Fly();
-		GameObject player = Levels.player;
-		die.SendAccelerometer(5, new Vector3(3000f, 0f, 0f));
 		Host.Step();
 		Host.Step();
 		Assert.True(player == null && Levels.player != null);

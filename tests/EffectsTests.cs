@@ -140,28 +140,6 @@ public class EffectsTests : GameTest
 	}
 
 	[Fact]
-	public void MainCameraFollowsShakesAndSettles()
-	{
-		CameraScript cam = null;
-		Build(() => {
-			cam = Cam("MainCamera", 0).gameObject.AddComponent<CameraScript>();
-			cam.gameObject.AddComponent<CameraShake>();
-			cam.target = Go("Plane", V(0, 50, 0)).transform;
-			cam.target.rotation = Quaternion.Euler(0, 90, 0);
-		});
-		var behind = V(-12, 53, 0);
-		Near(behind, cam.transform.position);
-		Assert.True(cam.transform.rotation == cam.target.rotation);
-
-		cam.GetComponent<CameraShake>().Shake();
-		Host.Step();
-		float off = (cam.transform.position - behind).magnitude;
-		Assert.True(off > 0 && off < 0.87f);
-		Host.Run(0.6f);
-		Near(behind, cam.transform.position, 1e-4f);
-	}
-
-	[Fact]
 	public void CamerasLightsAndMaterialsGetTheirLooks()
 	{
 		Camera a = null, b = null;
@@ -210,18 +188,6 @@ public class EffectsTests : GameTest
 		Assert.Equal(2000, shared.renderQueue);
 	}
 
-	static Mesh Decals(Component c) => MeshOf(c.transform.GetChild(0));
-
-	static float Area(Mesh m)
-	{
-		var v = m.vertices;
-		int[] t = m.triangles;
-		float a = 0;
-		for (int i = 0; i < t.Length; i += 3)
-			a += Vector3.Cross(v[t[i + 1]] - v[t[i]], v[t[i + 2]] - v[t[i]]).magnitude / 2;
-		return a;
-	}
-
 	[Fact]
 	public void DecalsGoOnTheHitMeshAndTheOldestGoPast50()
 	{
@@ -237,13 +203,15 @@ public class EffectsTests : GameTest
 			shell = Add<Missile>(V(3, 0, 3)).gameObject;
 		});
 		shell.SendMessage("OnCollisionEnter", new Collision { collider = d.collider });
-		// Radius 2: a 1 by 1 decal around the hit, on the ground.
-		Assert.Equal(1f, Area(Decals(d)), 3);
-		Assert.All(Decals(d).vertices, p => Assert.True(Mathf.Abs(p.y) < 1e-4f && (p - V(3, 0, 3)).magnitude < 0.71f));
+		var projectors = ((DecalsMesh)typeof(DecalDynamicObject).GetField("m_DecalsMesh", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(d)).Projectors;
+		// Radius 2: a 1 by 1 projector under the hit.
+		DecalProjector first = Assert.Single(projectors);
+		Near(V(1, 2, 1), first.Scale);
+		Near(V(3, -0.5f, 3), first.Position);
 		for (int i = 0; i < 51; i++)
 			d.addDecal(Vector3.zero, 2, d.collider);
-		Assert.Equal(50f, Area(Decals(d)), 2);
-		Assert.All(Decals(d).vertices, p => Assert.True(p.magnitude < 0.71f));
+		Assert.Equal(50, projectors.Count);
+		Assert.DoesNotContain(first, projectors);
 	}
 
 	[Fact]

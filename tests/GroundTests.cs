@@ -35,7 +35,7 @@ public class GroundTests : GameTest
 			tracker.cannon = t.transform;
 			tracker.muzzle = Levels.Go("Muzzle", t).transform;
 			t.AddComponent<Predictor>().tracked = player;
-			Parts.Gun(t.transform, Parts.Shell("Flak", Constants.Layer.Projectiles), tracker.muzzle).predictor = t.GetComponent<Predictor>();
+			Parts.Gun(t.transform, Levels.Projectile("Flak", Constants.Layer.Projectiles), tracker.muzzle).predictor = t.GetComponent<Predictor>();
 			(turret = t.AddComponent<Turret>()).colliderRadius = 3f;
 			t.AddComponent<DestoryTarget>();
 
@@ -203,7 +203,7 @@ public class GroundTests : GameTest
 		Build(() =>
 		{
 			PlanePhysics plane = Parts.Plane("Plane");
-			GameObject shell = Parts.Shell("Shell");
+			GameObject shell = Levels.Projectile("Shell", Constants.Layer.PlayerProjectiles);
 			(counted = Parts.Gun(plane, shell)).stat = StatElements.GROUND_TARGETS;
 			plain = Parts.Gun(plane, shell);
 		});

@@ -13,8 +13,7 @@ public class HudTests : GameTest
 
 	internal static GameObject Go(string name, Vector3 pos = default, Transform parent = null)
 	{
-		var go = new GameObject(name);
-		go.transform.parent = parent;
+		var go = Levels.Go(name, parent == null ? null : parent.gameObject);
 		go.transform.position = pos;
 		return go;
 	}

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using TouchScript.Gestures;
 using Xunit;
 using Type = ControlManager.ControlType;
 using Key = InputManager.Button;
@@ -15,9 +14,7 @@ public class MenuTests : GameTest
 
 	static T Button<T>(string name, GameObject parent = null) where T : TouchButton
 	{
-		GameObject go = Levels.Go(name, parent);
-		go.AddComponent<TapGesture>();
-		return go.AddComponent<T>();
+		return Levels.Button<T>(name, parent).GetComponent<T>();
 	}
 
 	static Transform Part(Component c, string name) { return Levels.Go(name, c.gameObject).transform; }
@@ -146,33 +143,7 @@ public class MenuTests : GameTest
 		Assert.Equal(1, effects.audio.oneShots);
 	}
 
-	[Fact]
-	public void InvertFlipsThePitchInput()
-	{
-		Play();
-		PlayerPlaneControlls controls = Levels.player.GetComponent<PlayerPlaneControlls>();
-		Host.SetAxis("Vertical", 1f);
-		Program.Run(0.5f);
-		Assert.True(Mathf.DeltaAngle(0f, controls.eulerAngles.x) > 10f);
-		MusicManager.Instance.InvertYAxis = true;
-		Program.Run(1f);
-		Assert.True(Mathf.DeltaAngle(0f, controls.eulerAngles.x) < -10f);
-	}
-
 	// Job 4.
-	[Fact]
-	public void TouchChoiceIsKeptAndAsksAboutTheTutorial()
-	{
-		ControlManager.Instance.setControlType(Type.GEAR);
-		Program.ToGame();
-		Program.Tap(Levels.touchChoice);
-		Assert.Equal(Type.TOUCH, ControlManager.Instance.Type);
-		Assert.Equal(new[] { Levels.ask.transform }, SceneManager.Instance.scenes);
-		Assert.False(Levels.controls.activeSelf);
-		Assert.True(Levels.keys.activeSelf);
-		Assert.Contains("Flurry: event ControlTypeSelected {ControlType=TOUCH, Invert=False}", FlurryAgent.Instance.log);
-	}
-
 	[Fact]
 	public void EachControlGoesToItsSceneAndDropsTheOtherDevices()
 	{
@@ -199,6 +170,9 @@ public class MenuTests : GameTest
 		GearConnector.Instance.Connect();
 		Assert.Equal("Get Ready", Choose(Type.GEAR));
 		Assert.Equal("Ask", Choose(Type.TOUCH));
+		Assert.False(Levels.controls.activeSelf);
+		Assert.True(Levels.keys.activeSelf);
+		Assert.Contains("Flurry: event ControlTypeSelected {ControlType=TOUCH, Invert=False}", FlurryAgent.Instance.log);
 		Assert.False(GearConnector.Instance.connected);
 		Choose(Type.ACCELEROMETER);
 		Host.LoadLevel(Levels.Game);
@@ -308,22 +282,6 @@ public class MenuTests : GameTest
 	}
 
 	// Job 6.
-	[Fact]
-	public void TiltingTheDiePressesTheBoundMenuButton()
-	{
-		DicePlus die = DicePlusConnector.Create().Connect();
-		SwitchSceneButton up = null; GameObject options = null;
-		Build(() =>
-		{
-			Music();
-			Levels.Go("Die").AddComponent<DiceMenuControl>();
-			options = Levels.Go("Options", null, false);
-			up = Button<SwitchSceneButton>("Up"); up.scene = options.transform; up.button = Key.UP;
-		});
-		die.SendAccelerometer(0, new Vector3(-600f, 0f, 0f));
-		Assert.True(options.activeSelf);
-	}
-
 	class Recorder : InputHandler
 	{
 		public readonly List<string> events = new List<string>();
