@@ -61,10 +61,6 @@ public class Tracker
                 {
                     weapons.triggered = true;
                 }
-                else
-                {
-                    weapons.triggered = false;
-                }
             }
 
 
