@@ -107,9 +107,9 @@ public class EnemyPlaneTracker : MonoBehaviour {
         Vector3 preventStallDest = new Vector3(0f, 1f, 0f);
         if (plane.speed.x < plane.stallSpeed)
         {
-            // Weight falls toward zero as speed nears zero; any speed below stall still counts as
-            // positive.
-            preventStallWeight = preventStallBaseWeight * plane.speed.x / plane.stallSpeed;
+            // Weight grows from zero at stall speed as the plane slows, so any speed below stall,
+            // zero or backward included, counts as positive.
+            preventStallWeight = preventStallBaseWeight * (plane.stallSpeed - plane.speed.x) / plane.stallSpeed;
         }
 
         // === Attack section ===

@@ -84,8 +84,8 @@ public class FireTrailSection : Section, IPoolable {
 		// Perpendicular to both the trail and the view ray, so the ribbon shows its full width to
 		// the camera.
 		Vector3 cameraTrailVector = Vector3.Cross(
-			footPositionDelta,
-			firstPosition - cam.position
+			lastFirstPosition - trans.position,
+			lastFirstPosition - cam.position
 		).normalized;
 		
 		for( int i = 0; i < sectionCount + 1; i++){

@@ -50,8 +50,9 @@ public class Predictor
     {
         time = HitTime(tracked, getObservedSpeed(), projectileSpeed);
 
-        // Fallback treats the target as still: distance over projectile speed.
-        if (time == -1)
+        // Fallback, also when the target outruns the shot, treats the target as still: distance
+        // over projectile speed.
+        if (time < 0)
         {
             time = (trans.position - tracked.position).magnitude / projectileSpeed;
         }

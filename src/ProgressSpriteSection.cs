@@ -12,7 +12,7 @@ public class ProgressSpriteSection : SpriteSection {
 		Vector3 scale = trans.lossyScale;
 		
 		// Only the left edge moves with progress; at 0.5 half the width is cut from the left.
-		float xls = -scale.x*0.5f + scale.x*trim.x + progress*scale.x;
+		float xls = -scale.x*0.5f + scale.x*trim.x + progress*scale.x*trim.width;
 		float xrs = -scale.x*0.5f + scale.x*( trim.x + trim.width );
 		float yus = scale.y*0.5f - scale.y*trim.y;
 		float yds = scale.y*0.5f - scale.y*( trim.y + trim.height );

@@ -88,7 +88,7 @@ public class TimeTrailSection : Section, IPoolable {
 			
 			// One frame older than pos, clamped to the oldest slot.
 			int pos2 = Mathf.Min(pos + 1, sectionCount);
-			float f = (time * per - cur_time)/timeFractions[getIdx(pos)]; 
+			float f = timeFractions[getIdx(pos)] > 0 ? (time * per - cur_time)/timeFractions[getIdx(pos)] : 0; 
 			
 			Vector3 pos3 = Vector3.Lerp(positions[getIdx(pos)], positions[getIdx(pos2)], f);
 			float th = thickness.Evaluate(per);

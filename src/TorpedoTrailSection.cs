@@ -17,7 +17,7 @@ public class TorpedoTrailSection : SmokeTrailSection, IPoolable {
 		
 		// Crossing with down gives a horizontal width axis whatever the camera, so the ribbon lies
 		// flat. It is zero if travel is vertical or absent.
-		Vector3 vec = Vector3.Cross( direction, Vector3.down).normalized;
+		Vector3 vec = Vector3.Cross( lastp - trans.position, Vector3.down).normalized;
 		
 		for(int i=0; i< sectionCount+1; i++) {
 			Vector3 pos = Vector3.Lerp(trans.position, lastp, (float)i/(float)sectionCount);

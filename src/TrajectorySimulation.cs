@@ -97,11 +97,11 @@ public class TrajectorySimulation : MonoBehaviour
             vector.x *= Mathf.Pow(1f - this.drag, (float)num7);
             vector.z *= Mathf.Pow(1f - this.drag, (float)num7);
             Vector3 vector3 = vector2 + vector;
-            // Scales the impact velocity to 30 units of fall so the 31-unit ray, cast back from
-            // above the prediction, reaches past it onto terrain.
+            // Scales the impact velocity to 30 units of fall so the ray, cast back from above the
+            // prediction, reaches one unit past it onto terrain.
             float num8 = 30f / -vector3.y;
             vector3 *= num8;
-            if (Physics.Raycast(this.segment - vector3, vector3, out this.hit, 31f, this.mask))
+            if (Physics.Raycast(this.segment - vector3, vector3, out this.hit, vector3.magnitude + 1f, this.mask))
             {
                 this.segment = this.hit.point;
             }

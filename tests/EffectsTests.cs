@@ -53,6 +53,10 @@ public class EffectsTests : GameTest
 		shell.transform.position = V(0, 0, 30);
 		Host.Step();
 		Near(V(0, 0, 20), Mid(MeshOf(r).vertices, 4));
+		// Turned to +x, it trails straight back along -x, its width across that and the view.
+		shell.transform.rotation = Quaternion.Euler(0, 90, 0);
+		Host.Step();
+		Near(V(0, 0.9487f, 30.3162f), MeshOf(r).vertices[0]);
 
 		ObjectPoolManager.DestroyPooled(shell);
 		Host.Step();
@@ -98,6 +102,17 @@ public class EffectsTests : GameTest
 		Pooled(prefab, V(0, 0, 500));
 		Host.Step();
 		Near(V(0, 0, 500), MeshOf(r).vertices[17]);
+		// A rocket turned to +x trails straight back along -x, its width across that and the view;
+		// so does a torpedo past its length, lying flat.
+		t[1].rotation = t[2].rotation = Quaternion.Euler(0, 90, 0);
+		t[2].position = V(50, 0, 30);
+		Host.Step();
+		Near(V(-50, 0.7071f, 10.7071f), MeshOf(r).vertices[0]);
+		Near(V(50, 0, 31), MeshOf(r).vertices[4]);
+		// Paused, the tracer records a frame of no time and its trail stays whole.
+		Time.timeScale = 0;
+		Host.Step();
+		Assert.DoesNotContain(MeshOf(r).vertices, x => float.IsNaN(x.x));
 	}
 
 	[Fact]

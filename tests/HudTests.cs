@@ -116,6 +116,9 @@ public class HudTests : GameTest
 		// The line, facing the camera, then the soldier.
 		Near(V(0.25f, -3, 0), v[24]);
 		Near(V(-0.25f, -3, 2), v[29]);
+		// Its v runs 0, 1, 0 along the points.
+		Assert.Equal(new Vector2(0, 0), m.uv[24]);
+		Assert.Equal(new Vector2(1, 1), m.uv[27]);
 		Assert.Equal(new Vector2(0.5f, 1), m.uv[30]);
 
 		a.enabled = false;
@@ -124,6 +127,11 @@ public class HudTests : GameTest
 		m = MeshOf(r);
 		Assert.Equal(24, Drawn(m));
 		Near(V(1, 0.5f, 10), m.vertices[0]);
+		// Trimmed to the middle half, progress cuts half of what is drawn.
+		b.trimRectArr[0] = new Rect(0.25f, 0, 0.5f, 1);
+		b.progress = 0.5f;
+		Host.Step();
+		Near(V(0, 0.5f, 10), MeshOf(r).vertices[0]);
 	}
 
 	[Fact]
