@@ -77,8 +77,8 @@ public class SmokeTrailSection : Section, IPoolable {
 		}
 		
 		
-		// This is perpendicular to both the drawn trail and the view direction, so the ribbon faces the
-		// camera. It is zero while the object has not left its start.
+		// This is perpendicular to both the drawn trail and the view direction, so the ribbon faces
+		// the camera. It is zero while the object has not left its start.
 		Vector3 vec = Vector3.Cross( lastp - trans.position, lastp - cam.position).normalized;
 		
 		// Sample 0 is the head at the object. The even index is the uv x 0 side and the odd index
