@@ -50,10 +50,8 @@ public class TrajectorySimulation : MonoBehaviour
 
     private void Start()
     {
-        PlaneState[] components = base.gameObject.GetComponents<PlaneState>();
-        for (int i = 0; i < components.Length; i++)
+        foreach (PlaneState planeState in base.gameObject.GetComponents<PlaneState>())
         {
-            PlaneState planeState = components[i];
             if (planeState.enabled)
             {
                 this.plane = planeState;
@@ -65,43 +63,41 @@ public class TrajectorySimulation : MonoBehaviour
     {
         this.segment = this.rack.position;
         this.segVelocity = this.plane.getSpeed();
-        Vector3 vector = this.segVelocity;
-        vector.y = 0f;
-        Vector3 vector2 = this.segVelocity;
-        vector2.x = 0f;
-        vector2.z = 0f;
-        // Fall time solves y0 + vy*t + g*t^2/2 = height; num is g/2 and num2 is the height above
-        // the target plane.
-        float num = Physics.gravity.y * 0.5f;
-        float y = vector2.y;
-        float num2 = this.segment.y - this.height;
-        float num3 = y * y - 4f * num * num2;
+        Vector3 horizontal = this.segVelocity;
+        horizontal.y = 0f;
+        Vector3 vertical = this.segVelocity;
+        vertical.x = 0f;
+        vertical.z = 0f;
+        // Fall time solves y0 + vy*t + g*t^2/2 = height, over the height above the target plane.
+        float halfGravity = Physics.gravity.y * 0.5f;
+        float heightAbove = this.segment.y - this.height;
+        float discriminant = vertical.y * vertical.y - 4f * halfGravity * heightAbove;
         // No real root means the drop never reaches that height, so the indicator is reset.
-        if (num3 < 0f)
+        if (discriminant < 0f)
         {
             this.distanceIndicator.updateState(0f);
         }
         else
         {
-            float num4 = (-y - Mathf.Sqrt(num3)) / (2f * num);
-            float num5 = (-y + Mathf.Sqrt(num3)) / (2f * num);
+            float root1 = (-vertical.y - Mathf.Sqrt(discriminant)) / (2f * halfGravity);
+            float root2 = (-vertical.y + Mathf.Sqrt(discriminant)) / (2f * halfGravity);
             // The larger root is the future crossing; the other is negative.
-            float num6 = Mathf.Max(num4, num5);
-            this.segment.y = this.segment.y + vector2.y * num6 + Physics.gravity.y * num6 * num6 * 0.5f;
-            int num7 = (int)(num6 / BulletTime.fixedDeltaTime);
+            float fallTime = Mathf.Max(root1, root2);
+            this.segment.y = this.segment.y + vertical.y * fallTime + Physics.gravity.y * fallTime * fallTime * 0.5f;
+            int steps = (int)(fallTime / BulletTime.fixedDeltaTime);
             // Horizontal drift under per-step drag (1-d)^n, summed in closed form as v*dt*((1-d)^n
             // - 1)/ln(1-d).
-            this.segment.x = this.segment.x + vector.x * (Mathf.Pow(1f - this.drag, (float)num7) - 1f) / Mathf.Log(1f - this.drag) * BulletTime.fixedDeltaTime;
-            this.segment.z = this.segment.z + vector.z * (Mathf.Pow(1f - this.drag, (float)num7) - 1f) / Mathf.Log(1f - this.drag) * BulletTime.fixedDeltaTime;
-            vector2.y += Physics.gravity.y * num6;
-            vector.x *= Mathf.Pow(1f - this.drag, (float)num7);
-            vector.z *= Mathf.Pow(1f - this.drag, (float)num7);
-            Vector3 vector3 = vector2 + vector;
+            this.segment.x = this.segment.x + horizontal.x * (Mathf.Pow(1f - this.drag, steps) - 1f) / Mathf.Log(1f - this.drag) * BulletTime.fixedDeltaTime;
+            this.segment.z = this.segment.z + horizontal.z * (Mathf.Pow(1f - this.drag, steps) - 1f) / Mathf.Log(1f - this.drag) * BulletTime.fixedDeltaTime;
+            vertical.y += Physics.gravity.y * fallTime;
+            horizontal.x *= Mathf.Pow(1f - this.drag, steps);
+            horizontal.z *= Mathf.Pow(1f - this.drag, steps);
+            Vector3 impactVelocity = vertical + horizontal;
             // Scales the impact velocity to 30 units of fall so the ray, cast back from above the
             // prediction, reaches one unit past it onto terrain.
-            float num8 = 30f / -vector3.y;
-            vector3 *= num8;
-            if (Physics.Raycast(this.segment - vector3, vector3, out this.hit, vector3.magnitude + 1f, this.mask))
+            float fallScale = 30f / -impactVelocity.y;
+            impactVelocity *= fallScale;
+            if (Physics.Raycast(this.segment - impactVelocity, impactVelocity, out this.hit, impactVelocity.magnitude + 1f, this.mask))
             {
                 this.segment = this.hit.point;
             }
