@@ -59,7 +59,7 @@ public class XYScalableSprite : SpriteSection
         // reapplied below through the parent's lossy scale sign.
         localScale = new Vector3(Mathf.Abs(localScale.x), Mathf.Abs(localScale.y), 0f);
         Vector3 lossyScale = this.trans.parent.lossyScale;
-        float[] array = new float[]
+        float[] offx = new float[]
         {
             0f,
             this.left.x,
@@ -67,21 +67,21 @@ public class XYScalableSprite : SpriteSection
             localScale.x
         };
         // Rows run top to bottom, so row 0 sits at full height and row 3 at zero.
-        float[] array2 = new float[]
+        float[] offy = new float[]
         {
             localScale.y,
             localScale.y - this.up.x,
             this.down.x,
             0f
         };
-        float[] array3 = new float[]
+        float[] uvx = new float[]
         {
             0f,
             this.left.y,
             1f - this.right.y,
             1f
         };
-        float[] array4 = new float[]
+        float[] uvy = new float[]
         {
             1f,
             1f - this.up.y,
@@ -90,33 +90,33 @@ public class XYScalableSprite : SpriteSection
         };
         // Anchor shift from centre, e.g. LEFT with width 4 moves the mesh +2 so its left edge sits
         // on the pivot.
-        Vector2 vector = new Vector2();
+        Vector2 anchorShift = new Vector2();
         if (this.horizontalAnchorPoint == XYScalableSprite.HorizontalAlignment.LEFT)
         {
-            vector.x += localScale.x * 0.5f;
+            anchorShift.x += localScale.x * 0.5f;
         }
         else if (this.horizontalAnchorPoint == XYScalableSprite.HorizontalAlignment.RIGHT)
         {
-            vector.x -= localScale.x * 0.5f;
+            anchorShift.x -= localScale.x * 0.5f;
         }
-        vector.x *= Mathf.Sign(lossyScale.x);
+        anchorShift.x *= Mathf.Sign(lossyScale.x);
         if (this.verticalAnchorPoint == XYScalableSprite.VerticalAlignment.TOP)
         {
-            vector.y -= localScale.y * 0.5f;
+            anchorShift.y -= localScale.y * 0.5f;
         }
         else if (this.verticalAnchorPoint == XYScalableSprite.VerticalAlignment.BOTTOM)
         {
-            vector.y += localScale.y * 0.5f;
+            anchorShift.y += localScale.y * 0.5f;
         }
-        vector.y *= Mathf.Sign(lossyScale.y);
+        anchorShift.y *= Mathf.Sign(lossyScale.y);
         for (int i = 0; i < 4; i++)
         {
             for (int j = 0; j < 4; j++)
             {
                 // Offsets are baked in parent scale so writeVertices only needs to rotate and
                 // translate them.
-                this.offset_cache[i, j] = new Vector3(vector.x + -localScale.x * 0.5f * lossyScale.x + array[j] * lossyScale.x, vector.y - localScale.y * 0.5f * lossyScale.y + array2[i] * lossyScale.y, 0f);
-                this.uvs_cache[i, j] = new Vector2(rect.x + rect.width * array3[j], rect.y + rect.height * array4[i]);
+                this.offset_cache[i, j] = new Vector3(anchorShift.x + -localScale.x * 0.5f * lossyScale.x + offx[j] * lossyScale.x, anchorShift.y - localScale.y * 0.5f * lossyScale.y + offy[i] * lossyScale.y, 0f);
+                this.uvs_cache[i, j] = new Vector2(rect.x + rect.width * uvx[j], rect.y + rect.height * uvy[i]);
             }
         }
     }
@@ -138,7 +138,7 @@ public class XYScalableSprite : SpriteSection
 
     public override void writeTriangles(int[] triangles, int t, int v)
     {
-        int num = 0;
+        int quad = 0;
         for (int i = 0; i < 3; i++)
         {
             for (int j = 0; j < 3; j++)
@@ -149,13 +149,13 @@ public class XYScalableSprite : SpriteSection
                 }
                 // Each cell is two triangles over grid corners (i,j), (i,j+1), (i+1,j) and
                 // (i+1,j+1); the row stride is 4.
-                triangles[t + num * 6] = v + j + i * 4;
-                triangles[t + num * 6 + 1] = v + j + i * 4 + 1;
-                triangles[t + num * 6 + 2] = v + j + i * 4 + 4;
-                triangles[t + num * 6 + 3] = v + j + i * 4 + 1;
-                triangles[t + num * 6 + 4] = v + j + i * 4 + 5;
-                triangles[t + num * 6 + 5] = v + j + i * 4 + 4;
-                num++;
+                triangles[t + quad * 6] = v + j + i * 4;
+                triangles[t + quad * 6 + 1] = v + j + i * 4 + 1;
+                triangles[t + quad * 6 + 2] = v + j + i * 4 + 4;
+                triangles[t + quad * 6 + 3] = v + j + i * 4 + 1;
+                triangles[t + quad * 6 + 4] = v + j + i * 4 + 5;
+                triangles[t + quad * 6 + 5] = v + j + i * 4 + 4;
+                quad++;
             }
         }
     }
