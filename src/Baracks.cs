@@ -28,11 +28,11 @@ public class Baracks : Building
         base.ApplyDamage();
         // Damage scatters half of the remaining soldiers and discards the rest, e.g. 30 becomes 15
         // and none stay available.
-        this.soldierCount = (int)((float)this.soldierCount * 0.5f);
+        this.soldierCount = (int)(this.soldierCount * 0.5f);
         for (int i = 0; i < this.soldierCount; i++)
         {
             // Scattered soldiers get no target and leave at a quarter of the normal spacing.
-            base.StartCoroutine(this.sendSoldier(null, (float)i * this.delay / 4f));
+            StartCoroutine(this.sendSoldier(null, i * this.delay / 4f));
         }
         this.soldierCount = 0;
     }
@@ -40,21 +40,20 @@ public class Baracks : Building
     public int callSoldiers(Transform target, int count)
     {
         // Sends at most what is left, and the caller learns how many actually went.
-        int num = Mathf.Min(count, this.soldierCount);
-        for (int i = 0; i < num; i++)
+        int sent = Mathf.Min(count, this.soldierCount);
+        for (int i = 0; i < sent; i++)
         {
-            base.StartCoroutine(this.sendSoldier(target, (float)i * this.delay));
+            StartCoroutine(this.sendSoldier(target, i * this.delay));
         }
-        this.soldierCount -= num;
-        return num;
+        this.soldierCount -= sent;
+        return sent;
     }
 
     private IEnumerator sendSoldier(Transform target, float delay)
     {
         yield return new WaitForSeconds(delay);
-        Soldier soldier = UnityEngine.Object.Instantiate(soldierPrefab, trans.position + colliderOffset + new Vector3(UnityEngine.Random.Range(-colliderRadius, colliderRadius), 0f, UnityEngine.Random.Range(-colliderRadius, colliderRadius)), trans.rotation) as Soldier;
+        Soldier soldier = Instantiate(soldierPrefab, trans.position + colliderOffset + new Vector3(UnityEngine.Random.Range(-colliderRadius, colliderRadius), 0f, UnityEngine.Random.Range(-colliderRadius, colliderRadius)), trans.rotation) as Soldier;
         soldier.setTarget(target);
         soldier.gameObject.SetActive(true);
-        yield break;
     }
 }

@@ -56,16 +56,12 @@ public class BarracksManager
     public void callSoldiers(Transform target, int count)
     {
         // Barracks are drained in registration order until the request is met.
-        using (List<Baracks>.Enumerator enumerator = this.barracks.GetEnumerator())
+        foreach (Baracks barrack in this.barracks)
         {
-            while (enumerator.MoveNext())
+            count -= barrack.callSoldiers(target, count);
+            if (count <= 0)
             {
-                Baracks current = enumerator.Current;
-                count -= current.callSoldiers(target, count);
-                if (count <= 0)
-                {
-                    break;
-                }
+                break;
             }
         }
     }
@@ -77,13 +73,13 @@ public class BarracksManager
     public Transform randomTarget(Transform otherTr)
     {
         int count = this.targets.Count;
-        int num = UnityEngine.Random.Range(0, count);
+        int start = UnityEngine.Random.Range(0, count);
         for (int i = 0; i < count; i++)
         {
-            Transform transform = this.targets[(i + num) % count];
-            if (transform != otherTr)
+            Transform target = this.targets[(i + start) % count];
+            if (target != otherTr)
             {
-                return transform;
+                return target;
             }
         }
         return null;

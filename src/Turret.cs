@@ -20,7 +20,7 @@ public class Turret : Building
     {
         if (this.tracker == null)
         {
-            this.tracker = base.transform.GetComponent<Tracker>();
+            this.tracker = transform.GetComponent<Tracker>();
         }
         if (this.repairable)
         {
@@ -46,22 +46,22 @@ public class Turret : Building
                 {
                     if (this.enabledFire)
                     {
-                        UnityEngine.Object.Destroy(this.enabledFire.gameObject);
+                        Destroy(this.enabledFire.gameObject);
                         this.enabledFire = null;
                     }
                     this.operating = true;
                     this.tracker.enabled = true;
-                    base.BroadcastMessage(Constants.Events.TargetFixed, SendMessageOptions.DontRequireReceiver);
+                    BroadcastMessage(Constants.Events.TargetFixed, SendMessageOptions.DontRequireReceiver);
                 }
-                UnityEngine.Object.Destroy(other.gameObject);
+                Destroy(other.gameObject);
             }
             else
             {
                 // Surplus soldiers whose target was this gun are sent on to another target.
-                Soldier component = other.transform.GetComponent<Soldier>();
-                if (component.getTarget() == this.trans)
+                Soldier soldier = other.transform.GetComponent<Soldier>();
+                if (soldier.getTarget() == this.trans)
                 {
-                    component.setOtherTarget(this.trans);
+                    soldier.setOtherTarget(this.trans);
                 }
             }
         }
