@@ -28,10 +28,10 @@ public class Building : ExplosionTriggeredMonoBehaviour
         // At most one fire effect is spawned even if damage repeats after a repair.
         if (this.enabledFire == null && this.firePrefab != null)
         {
-            this.enabledFire = (UnityEngine.Object.Instantiate(this.firePrefab, this.trans.position, Quaternion.identity) as Transform);
+            this.enabledFire = Instantiate(this.firePrefab, this.trans.position, Quaternion.identity) as Transform;
         }
         TimeWatcher.Instance.incrementStatistic(TimeWatcher.StatElements.GROUND_TARGETS, false);
-        base.BroadcastMessage(Constants.Events.TargetDestroyed, SendMessageOptions.DontRequireReceiver);
+        BroadcastMessage(Constants.Events.TargetDestroyed, SendMessageOptions.DontRequireReceiver);
         this.operating = false;
     }
 }

@@ -13,6 +13,6 @@ public class RigidBodyCenterOfMass : MonoBehaviour
     private void OnDrawGizmosSelected()
     {
         Gizmos.color = Color.blue;
-        Gizmos.DrawSphere(base.transform.position + base.transform.TransformDirection(this.centerOfMass), 1f);
+        Gizmos.DrawSphere(transform.position + transform.TransformDirection(this.centerOfMass), 1f);
     }
 }

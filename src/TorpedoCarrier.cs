@@ -23,7 +23,7 @@ public class TorpedoCarrier : MonoBehaviour, IPoolable
     {
         // Heading is taken once, flattened to the horizontal plane, so the torpedo runs level
         // whatever the tumble at impact.
-        this.forwardCache = base.transform.forward;
+        this.forwardCache = transform.forward;
         this.forwardCache.y = 0f;
         this.forwardCache.Normalize();
         this.handleTrigger = true;
@@ -42,22 +42,22 @@ public class TorpedoCarrier : MonoBehaviour, IPoolable
         {
             if (collision.gameObject.layer == Constants.Layer.WaterProjectilesCollider)
             {
-                Vector3 position = base.transform.position;
+                Vector3 position = transform.position;
                 // Spawned just above the surface.
                 position.y = 0.1f;
                 Quaternion rotation = Quaternion.FromToRotation(Vector3.forward, this.forwardCache);
-                Transform transform = ObjectPoolManager.CreatePooled(this.torpedoPrefab, position, rotation).transform;
+                Transform torpedo = ObjectPoolManager.CreatePooled(this.torpedoPrefab, position, rotation).transform;
                 // The camera is handed over only when it is following this carrier.
-                if (this.acr != null && GlobalVariables.Instance.CameraAction.smoothFollow.target == base.transform)
+                if (this.acr != null && GlobalVariables.Instance.CameraAction.smoothFollow.target == transform)
                 {
-                    this.acr.followProjectile(transform, false);
+                    this.acr.followProjectile(torpedo, false);
                 }
-                transform.rigidbody.velocity = transform.GetComponent<Missile>().MoveSpeed * transform.forward;
-                transform.rigidbody.angularVelocity = Vector3.zero;
+                torpedo.rigidbody.velocity = torpedo.GetComponent<Missile>().MoveSpeed * torpedo.forward;
+                torpedo.rigidbody.angularVelocity = Vector3.zero;
             }
             // Any collision returns the carrier to the pool; only water produces a torpedo.
             // handleTrigger blocks further contacts in the same step.
-            ObjectPoolManager.DestroyPooled(base.gameObject);
+            ObjectPoolManager.DestroyPooled(gameObject);
             this.handleTrigger = false;
         }
     }

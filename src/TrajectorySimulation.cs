@@ -50,7 +50,7 @@ public class TrajectorySimulation : MonoBehaviour
 
     private void Start()
     {
-        foreach (PlaneState planeState in base.gameObject.GetComponents<PlaneState>())
+        foreach (PlaneState planeState in gameObject.GetComponents<PlaneState>())
         {
             if (planeState.enabled)
             {

@@ -28,15 +28,15 @@ public class Vessel : ExplosionTriggeredMonoBehaviour
     public virtual void ApplyDamage()
     {
         TimeWatcher.Instance.incrementStatistic(TimeWatcher.StatElements.SHIPS, true);
-        base.BroadcastMessage(Constants.Events.TargetDestroyed, SendMessageOptions.DontRequireReceiver);
+        BroadcastMessage(Constants.Events.TargetDestroyed, SendMessageOptions.DontRequireReceiver);
         this.operating = false;
-        base.StartCoroutine(this.sink());
+        StartCoroutine(this.sink());
     }
 
     private IEnumerator sink()
     {
         // Random tilt target for the sinking.
-        Quaternion rot = Quaternion.Euler(UnityEngine.Random.Range(-22.5f, 22.5f), this.trans.rotation.y, (float)UnityEngine.Random.Range(-90, 90)) * this.trans.rotation;
+        Quaternion rot = Quaternion.Euler(UnityEngine.Random.Range(-22.5f, 22.5f), this.trans.rotation.y, UnityEngine.Random.Range(-90, 90)) * this.trans.rotation;
         // Keeps sinking until below sinkDepth; the coroutine then ends.
         while (this.trans.position.y > this.sinkDepth)
         {
@@ -44,6 +44,5 @@ public class Vessel : ExplosionTriggeredMonoBehaviour
             this.trans.rotation = Quaternion.RotateTowards(this.trans.rotation, rot, this.sinkRotSpeed * Time.deltaTime);
             yield return null;
         }
-        yield break;
     }
 }
