@@ -59,8 +59,8 @@ public class LineSection : Section, IPoolable {
 			vertices[ v + i*2 + 0 ] = position + cameraTrailVector * thickness;
 			vertices[ v + i*2 + 1 ] = position + cameraTrailVector * -thickness;
 			
-			uvs[ v + i*2 + 0 ] = new Vector2(0, (float) (i%2) );
-			uvs[ v + i*2 + 1 ] = new Vector2(1, (float) (i%2) );
+			uvs[ v + i*2 + 0 ] = new Vector2(0, i%2 );
+			uvs[ v + i*2 + 1 ] = new Vector2(1, i%2 );
 			
 			colors[ v + i*2 + 0 ] = color;
 			colors[ v + i*2 + 1 ] = color;

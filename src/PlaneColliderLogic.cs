@@ -101,7 +101,7 @@ public class PlaneColliderLogic : ExplosionTriggeredMonoBehaviour {
                 foreach (Transform indicator in damageIndicators) {
                     // A land crash shows the indicators as fully damaged, whatever the actual
                     // damage.
-                    indicator.SendMessage(Constants.Events.UpdateState, (float) 1.0f, SendMessageOptions.DontRequireReceiver);
+                    indicator.SendMessage(Constants.Events.UpdateState, 1.0f, SendMessageOptions.DontRequireReceiver);
                 }
                 if (MusicManager.Instance.EffectsEnabled)
                     audio.PlayOneShot(otherExplosion);

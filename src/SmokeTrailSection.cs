@@ -33,7 +33,7 @@ public class SmokeTrailSection : Section, IPoolable {
 			uvs2_cache = new Vector2[sectionCount+1];
 			color32_cache = new Color32[sectionCount+1];
 			for(int i=0; i<sectionCount+1; i++) {
-				percentage[i] = (float)i/(float)sectionCount;
+				percentage[i] = (float)i/sectionCount;
 				thickness_cache[i] = thickness.Evaluate(percentage[i]);
 				uvs1_cache[i] = new Vector2(0,percentage[i]);
 				uvs2_cache[i] = new Vector2(1,percentage[i]);
@@ -84,7 +84,7 @@ public class SmokeTrailSection : Section, IPoolable {
 		// Sample 0 is the head at the object. The even index is the uv x 0 side and the odd index
 		// is the uv x 1 side.
 		for(int i=0; i< sectionCount+1; i++) {
-			Vector3 pos = Vector3.Lerp(trans.position, lastp, (float)i/(float)sectionCount);
+			Vector3 pos = Vector3.Lerp(trans.position, lastp, (float)i/sectionCount);
 			vertices[v + i*2] = pos + vec * thickness_cache[i];
 			vertices[v + 1 + i*2] = pos + vec * -thickness_cache[i];
 			uvs[v + i*2] = uvs1_cache[i];

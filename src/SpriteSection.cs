@@ -12,7 +12,7 @@ public class SpriteSection : Section {
 	public Color32 color32 = Color.white;
 	public Color color {
 		get {
-			return (Color)color32;
+			return color32;
 		}
 		set {
 			color32 = value;

@@ -77,7 +77,7 @@ public class TimeTrailSection : Section, IPoolable {
 		int pos = 0;
 		float cur_time = 0;
 		for(int i=0; i< sectionCount+1; i++) {
-			per = (float)i/(float)sectionCount;
+			per = (float)i/sectionCount;
 			
 			// Step back whole frames until the next one would pass time*per. Example: time 0.075,
 			// sectionCount 3 at 60 fps: per 1/3 targets 0.025 s, stopping at pos 1 with f 0.5.

@@ -20,7 +20,7 @@ public class TorpedoTrailSection : SmokeTrailSection, IPoolable {
 		Vector3 vec = Vector3.Cross( lastp - trans.position, Vector3.down).normalized;
 		
 		for(int i=0; i< sectionCount+1; i++) {
-			Vector3 pos = Vector3.Lerp(trans.position, lastp, (float)i/(float)sectionCount);
+			Vector3 pos = Vector3.Lerp(trans.position, lastp, (float)i/sectionCount);
 			vertices[v + i*2] = pos + vec * thickness_cache[i];
 			vertices[v + 1 + i*2] = pos + vec * -thickness_cache[i];
 			uvs[v + i*2] = uvs1_cache[i];
