@@ -72,17 +72,17 @@ public class DiceMenuControl : EmptyDicePlusListener, IDicePlusConnectorListener
             int b = 0;
             // Hysteresis: a direction presses above 0.9 but stays held until it drops below 0.7,
             // so tilt near the edge does not flicker.
-            if(dir.y > 0.9f || dir.y > 0.7f && ((previous & 1) != 0)) {
-                b |=1;
+            if(dir.y > 0.9f || dir.y > 0.7f && ((previous & (int)InputManager.Button.UP) != 0)) {
+                b |= (int)InputManager.Button.UP;
             }
-            if(dir.y < -0.9f || dir.y < -0.7f && ((previous & 2) != 0)) {
-                b |=2;
+            if(dir.y < -0.9f || dir.y < -0.7f && ((previous & (int)InputManager.Button.DOWN) != 0)) {
+                b |= (int)InputManager.Button.DOWN;
             }
-            if(dir.x > 0.9f || dir.x > 0.7f && ((previous & 8) != 0)) {
-                b |=8;
+            if(dir.x > 0.9f || dir.x > 0.7f && ((previous & (int)InputManager.Button.RIGHT) != 0)) {
+                b |= (int)InputManager.Button.RIGHT;
             }
-            if(dir.x < -0.9f || dir.x < -0.7f && ((previous & 4) != 0)) {
-                b |=4;
+            if(dir.x < -0.9f || dir.x < -0.7f && ((previous & (int)InputManager.Button.LEFT) != 0)) {
+                b |= (int)InputManager.Button.LEFT;
             }
             // Only bits that changed since the last readout send an event, one press or release
             // per bit.

@@ -56,7 +56,7 @@ public class EnemyMarker
         {
             // When no intercept exists, distance over player speed plus projectile speed gives a
             // rough time.
-            t = (enemy.position - player.position).magnitude / (player.GetComponent<PlaneState>().getSpeed().magnitude + 890f);
+            t = (enemy.position - player.position).magnitude / (player.GetComponent<PlaneState>().getSpeed().magnitude + w);
         }
 
         var finalPoint = enemy.position + plane.getSpeed() * t;
