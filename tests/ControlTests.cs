@@ -4,7 +4,7 @@ using TouchScript;
 using TouchScript.Gestures;
 using Xunit;
 
-// Jobs 9 (tilt), 10 (touch), 11 (die), 12 (watch).
+// Tilt, touch, die and watch control.
 public class ControlTests : GameTest
 {
 	static T Find<T>() where T : Object { return (T)Object.FindObjectOfType(typeof(T)); }

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static HudTests;
 
-// Jobs 25 (trails), 27 (cameras, looks), 28 (effects), 29 (debug aids).
+// Trails, cameras and looks, effects, debug aids.
 public class EffectsTests : GameTest
 {
 	CustomTrailSectionRenderer r;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 8 (flight), 13 (carrier take-off and landing), 14 (bullet time).
+// Flight, carrier take-off and landing, bullet time.
 public class FlightTests : GameTest
 {
 	// A bare plane in the air, for the physics rules (inside Build).

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 24 (HUD batch rendering), 26 (instruments and HUD helpers).
+// HUD batch rendering, instruments and HUD helpers.
 public class HudTests : GameTest
 {
 	CustomTrailSectionRenderer r;

@@ -7,7 +7,7 @@ using Xunit;
 using Type = ControlManager.ControlType;
 using Key = InputManager.Button;
 
-// Jobs 2-7: menus, settings, the control choice, the tutorial, the die in menus, pause.
+// Menus, settings, the control choice, the tutorial, the die in menus, pause.
 public class MenuTests : GameTest
 {
 	static void Music() { Levels.Go("Music").AddComponent<MusicManager>(); }
@@ -30,7 +30,7 @@ public class MenuTests : GameTest
 		Assert.Equal(stack.Length > 0 ? 0f : 1f, Time.timeScale);
 	}
 
-	// Job 2.
+	// Menu navigation.
 	[Fact]
 	public void SceneButtonsPushReplaceAndPopTheShownRoot()
 	{
@@ -95,7 +95,7 @@ public class MenuTests : GameTest
 		Assert.Equal("Controls", Program.Top());
 	}
 
-	// Job 3.
+	// Settings.
 	[Fact]
 	public void SettingButtonsFlipTheSettingItsLabelAndCheck()
 	{
@@ -143,7 +143,7 @@ public class MenuTests : GameTest
 		Assert.Equal(1, effects.audio.oneShots);
 	}
 
-	// Job 4.
+	// Choosing the control.
 	[Fact]
 	public void EachControlGoesToItsSceneAndDropsTheOtherDevices()
 	{
@@ -201,7 +201,7 @@ public class MenuTests : GameTest
 		}
 	}
 
-	// Job 5.
+	// Tutorial.
 	[Fact]
 	public void ClosingTheTutorialQuestionRunsTheGame()
 	{
@@ -281,7 +281,7 @@ public class MenuTests : GameTest
 		Assert.All(moving, t => Assert.True(AtRest(t), t.parent.name + "/" + t.name));
 	}
 
-	// Job 6.
+	// The die in menus.
 	class Recorder : InputHandler
 	{
 		public readonly List<string> events = new List<string>();
@@ -364,7 +364,7 @@ public class MenuTests : GameTest
 		Shown(roots[1], roots[0]);
 	}
 
-	// Job 7.
+	// Pause.
 	[Fact]
 	public void Fire4PausesTheFlightOnceAndBackResumesIt()
 	{

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 1: start-up.
+// Start-up.
 public class StartTests : GameTest
 {
 	[Fact]
