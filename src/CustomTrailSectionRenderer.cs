@@ -36,15 +36,15 @@ public class CustomTrailSectionRenderer : MonoBehaviour {
 		meshFilter.sharedMesh = (ping) ? meshA : meshB;
 		ping = !ping;
 
-		SectionRendererHub.Instance.registerTrailSection(type, this);
+		SectionRendererHub.Instance.registerRenderer(type, this);
 	}
 
 	void OnDestroy()
 	{
-		SectionRendererHub.Instance.unregisterTrailSection(type);
+		SectionRendererHub.Instance.unregisterRenderer(type);
 	}
 
-	void refreshAtlas()
+	void sortSections()
 	{
 		// Sorts by queue, then by z from lowest to highest. This runs only when sortSprites is set
 		// and a section has been added since the last sort; removing a section does not break the
@@ -76,7 +76,7 @@ public class CustomTrailSectionRenderer : MonoBehaviour {
 	void OnWillRenderObject() {
 
 		if(sortSprites && dirty){
-			refreshAtlas();
+			sortSections();
 			dirty = false;
 		}
 

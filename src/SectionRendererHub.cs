@@ -23,11 +23,11 @@ public class SectionRendererHub {
 	/// Dictionary.Add throws if the type is already registered, so unregister first to replace a
 	/// renderer.
 	/// </summary>
-	public void registerTrailSection(Type type, CustomTrailSectionRenderer trailSectionRenderer) {
+	public void registerRenderer(Type type, CustomTrailSectionRenderer trailSectionRenderer) {
 		trailSectionRenderers.Add(type, trailSectionRenderer);
 	}
 	
-	public void unregisterTrailSection(Type type) {
+	public void unregisterRenderer(Type type) {
 		trailSectionRenderers.Remove(type);
 	}
 	
