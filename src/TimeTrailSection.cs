@@ -66,34 +66,34 @@ public class TimeTrailSection : Section, IPoolable {
 	public override void writeVertices(Vector3[] vertices, Vector2[] uvs, Color32[] colors, int v, Transform cam) {
 		// Taken before advancing, so this is the last frame's movement. Each call records one
 		// sample, so it must run once per frame.
-		Vector3 t = positions[curr] - trans.position;
+		Vector3 movement = positions[curr] - trans.position;
 		curr = (curr + 1) % (sectionCount + 1);
 		positions[curr] = trans.position;
 		timeFractions[curr] = Time.deltaTime;
 		
-		Vector3 vec = Vector3.Cross( t, trans.position - cam.position).normalized;
+		Vector3 vec = Vector3.Cross( movement, trans.position - cam.position).normalized;
 		
 		float per = 0;
-		int pos = 0;
+		int frame = 0;
 		float cur_time = 0;
 		for(int i=0; i< sectionCount+1; i++) {
 			per = (float)i/sectionCount;
 			
 			// Step back whole frames until the next one would pass time*per. Example: time 0.075,
-			// sectionCount 3 at 60 fps: per 1/3 targets 0.025 s, stopping at pos 1 with f 0.5.
-			while(cur_time + timeFractions[getIdx(pos)] < time * per && pos < sectionCount + 1) {
-				cur_time += timeFractions[getIdx(pos)];
-				pos++;
+			// sectionCount 3 at 60 fps: per 1/3 targets 0.025 s, stopping at frame 1 with f 0.5.
+			while(cur_time + timeFractions[getIdx(frame)] < time * per && frame < sectionCount + 1) {
+				cur_time += timeFractions[getIdx(frame)];
+				frame++;
 			}
 			
-			// One frame older than pos, clamped to the oldest slot.
-			int pos2 = Mathf.Min(pos + 1, sectionCount);
-			float f = timeFractions[getIdx(pos)] > 0 ? (time * per - cur_time)/timeFractions[getIdx(pos)] : 0; 
+			// One frame older than frame, clamped to the oldest slot.
+			int olderFrame = Mathf.Min(frame + 1, sectionCount);
+			float f = timeFractions[getIdx(frame)] > 0 ? (time * per - cur_time)/timeFractions[getIdx(frame)] : 0; 
 			
-			Vector3 pos3 = Vector3.Lerp(positions[getIdx(pos)], positions[getIdx(pos2)], f);
+			Vector3 point = Vector3.Lerp(positions[getIdx(frame)], positions[getIdx(olderFrame)], f);
 			float th = thickness.Evaluate(per);
-			vertices[v + i*2] = pos3 + vec * th;
-			vertices[v + 1 + i*2] = pos3 + vec * -th;
+			vertices[v + i*2] = point + vec * th;
+			vertices[v + 1 + i*2] = point + vec * -th;
 			uvs[v + i*2] = new Vector2(0,per);
 			uvs[v + 1 + i*2] = new Vector2(1,per);
 			Color32 c32 = color.Evaluate(per);
