@@ -16,7 +16,7 @@ public class AccControl : MonoBehaviour, IControl
     }
 
 	
-	private Quaternion rotationMatrix;
+	private Quaternion calibration;
 	
 	void Start()
     {
@@ -37,9 +37,9 @@ public class AccControl : MonoBehaviour, IControl
 
     public void Calibrate()
     {
-        // The current device tilt becomes neutral; before calling this the rotation is
-        // identity-free and zeroed.
-        rotationMatrix = Quaternion.FromToRotation(Input.acceleration, Vector3.down);
+        // The current device tilt becomes neutral; until then the rotation is all zeros, which
+        // leaves the tilt as read.
+        calibration = Quaternion.FromToRotation(Input.acceleration, Vector3.down);
     }
 	
 	void Update ()
@@ -49,7 +49,7 @@ public class AccControl : MonoBehaviour, IControl
             return;
         }
 
-		Vector3 ad = rotationMatrix * Input.acceleration;
+		Vector3 ad = calibration * Input.acceleration;
 		
         // Tilt times gain, clamped to -1..1: sideways gives roll and forward gives pitch.
         plane.nacc = new Vector3(Mathf.Clamp(ad.x * controlMultiply , -1, 1), Mathf.Clamp(-ad.z * controlMultiply, -1, 1));
